@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FinishUIController : BaseGameUIController
+{
+    protected override void Awake()
+    {
+        base.Awake();
+    }
+}

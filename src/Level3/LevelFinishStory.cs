@@ -1,0 +1,72 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Level3
+{
+    /// <summary>
+    /// Story played after the level; when its dialogue ends the story object destroys itself so
+    /// nothing of it stays in the scene.
+    /// </summary>
+    public class LevelFinishStory : LevelStoryBase
+    {
+        protected override void Start()
+        {
+            base.Start();
+        }
+
+        public override void StartStory()
+        {
+            base.StartStory();
+            // The 0.2 second delay lets the story settle before dialogue starts.
+            StartCoroutine(DelayCall(0.2f,StartAnimation));
+        }
+
+        protected override void ReadData()
+        {
+            base.ReadData();
+        }
+
+        protected override void OnInteraction(SpriteTouch touch)
+        {
+            base.OnInteraction(touch);
+        }
+
+        private void StartAnimation()
+        {
+            ShowArmature();
+        }
+
+        private void ShowArmature()
+        {
+            StartCoroutine(StartDialogue());
+        }
+
+        protected override IEnumerator StartDialogue()
+        {
+            return base.StartDialogue();
+        }
+
+        protected override void CheckRoleAnimation(SoundTimeLinePlayer.TimeLineData data)
+        {
+            base.CheckRoleAnimation(data);
+        }
+
+        public override void Skip()
+        {
+            base.Skip();
+        }
+
+        public override void SkipAll()
+        {
+            base.SkipAll();
+        }
+
+        protected override void OnStoryFinish()
+        {
+            // Base cleanup runs first, then the whole object is removed; code after this line must
+            // not touch its members.
+            base.OnStoryFinish();
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder type with no members.
+/// </summary>
+internal class ToolCommonScripts
+{
+
+}
