@@ -139,4 +139,16 @@ public abstract class BaseGameViewController : BaseView {
 
     //所有道具完成后触发
     protected abstract void OnAllToolsDone();
+
+    protected static void SetupTransform<T>(T t, bool forceRight = false) where T : Component {
+        BaseGameUIController.SetupTransform(t, forceRight);
+    }
+
+    protected static void ShowTransform<T>(T t, System.Action callback = null, bool sound = true) where T : Component {
+        BaseGameUIController.ShowTransform(t, callback, sound);
+    }
+
+    protected static void HideTransform<T>(T t, System.Action callback = null, bool sound = true, bool forceLeft = false) where T : Component {
+        BaseGameUIController.HideTransform(t, callback, sound, forceLeft);
+    }
 }

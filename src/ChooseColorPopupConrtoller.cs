@@ -36,13 +36,17 @@ public class ChooseColorPopupConrtoller : BasePopUp
 
     public void OnToolIconButtonClick(ToolIconButton btn)
     {
+        if (!enabled)
+            return;
         Debug.Log($"{btn.name}");
         // The index depends on hierarchy order, so reordering the buttons changes the colour
         // numbers.
         int idx = btn.transform.GetSiblingIndex();
         nowClickIndex = idx;
+        OnColorClick?.Invoke(idx);
         // Blocks further input after a pick; the block is removed when the popup closes.
         BlockLayer.Show("BlockLayer2");
+        Close();
     }
 
 
@@ -75,9 +79,8 @@ public class ChooseColorPopupConrtoller : BasePopUp
     protected override void OnClose()
     {
         base.OnClose();
-        // The confirm event fires only for indices above zero, so the first button, index 0, never
-        // confirms.
-        if (nowClickIndex > 0 && OnColorConfirm != null)
+        // The confirm event fires for any picked index; -1 (nothing picked) never confirms.
+        if (nowClickIndex >= 0 && OnColorConfirm != null)
         {
             OnColorConfirm(nowClickIndex);
         }

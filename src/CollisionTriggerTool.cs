@@ -166,7 +166,7 @@ public class CollisionTriggerTool : BaseTool
 
         //flag reset 
         m_sendCount = 0;
-
+        m_OnToolStart.Invoke();
     }
 
     protected override void OnDragToolEnd(UGUIDrag drag, PointerEventData eventData)
@@ -194,7 +194,7 @@ public class CollisionTriggerTool : BaseTool
                 hoverParticle.Stop();
 
         }
-
+        m_OnToolEnd.Invoke();
     }
 
     /// <summary>

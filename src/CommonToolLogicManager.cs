@@ -769,6 +769,9 @@ public class CommonToolLogicManager : MonoBehaviour
         public Vector2 slotStartPosition = Vector3.zero;
 
         public Vector2 slotStartScale = Vector3.zero;
+
+        [Header("不跟随碰撞器，直接移动到指定位置")] public bool isMoveToTarget;
+        public Vector3 targetPosition;
     }
         
     /// <summary>
@@ -776,11 +779,10 @@ public class CommonToolLogicManager : MonoBehaviour
     /// pourAnimTime while moving by endOffset, then ease back by a fifth of endOffset.y and restore
     /// the rotation.
     /// </summary>
-    public void HandleMoveToTargetAndPour(CollisionTriggerTool tool, PourHandleConfig config)
+    public void HandleMoveToTargetAndPour(Component tool, PourHandleConfig config)
     {
         BlockLayer.Show("BlockLayer2");
         var particle = tool.GetComponentInChildren<ParticleSystem>();
-        var targetTrans = tool.currentCollider.transform;        
         var displaySlot = config.fadeSlot;
         var cacheScale = Vector3.one;
         var cachePosition = Vector3.zero;
@@ -794,7 +796,7 @@ public class CommonToolLogicManager : MonoBehaviour
             displaySlot.currentDisplay.transform.localScale = config.slotStartScale;
             displaySlot.currentDisplay.transform.localPosition = config.slotStartPosition;
         }
-        HandleMoveToTarget(tool, () =>
+        MoveToPourTarget(tool, config, () =>
         {
             tool.transform.DORotate(new Vector3(0, 0, config.pourRotation), config.rotationTime).OnComplete(() =>
             {
@@ -876,7 +878,23 @@ public class CommonToolLogicManager : MonoBehaviour
             
             tool.transform.DOMoveY(config.startOffset.y, config.rotationTime).SetRelative();
 
-        }, config.handleMoveTime, config.handleMoveOffset);
+        });
+    }
+
+    /// <summary>
+    /// A pour with isMoveToTarget moves straight to targetPosition; otherwise the tool moves onto
+    /// the collider it hovers.
+    /// </summary>
+    void MoveToPourTarget(Component tool, PourHandleConfig config, Action arrivedCallback)
+    {
+        if (config.isMoveToTarget)
+        {
+            tool.transform.DOMove(config.targetPosition + config.handleMoveOffset, config.handleMoveTime).OnComplete(() => arrivedCallback());
+        }
+        else
+        {
+            HandleMoveToTarget((CollisionTriggerTool)tool, arrivedCallback, config.handleMoveTime, config.handleMoveOffset);
+        }
     }
     
     

@@ -20,8 +20,8 @@ public class FoamCleanTool : BaseTool
     public bool showProgress = true;
 
     /// <summary>
-    /// The total is read once here. Call RefreshTotalFoamCount after foam is added, or the progress
-    /// rate is measured against a stale total.
+    /// The total is read here and again when each wash begins, so the progress rate is measured
+    /// against the foam present at the start of the wash.
     /// </summary>
     protected override void Start()
     {
@@ -41,6 +41,7 @@ public class FoamCleanTool : BaseTool
     protected override void OnDragToolBegin(UGUIDrag drag, PointerEventData eventData)
     {
         base.OnDragToolBegin(drag, eventData);
+        RefreshTotalFoamCount();
         if (showerParticle)
         {
             showerParticle.Play();

@@ -92,7 +92,7 @@ public class FoamGroupTool : BaseTool
             {
                 RemoveFoarmAnim(foamAddContainer.GetChild(i));
             }
-            if (BaseTool.currentTool != null && BaseTool.currentTool is FoamTool)
+            if (BaseTool.currentTool != null && BaseTool.currentTool is FoamGroupTool)
             {
                 BaseTool.currentTool = null;
             }

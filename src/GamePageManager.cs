@@ -111,6 +111,8 @@ public abstract class GamePageManager : BasePageManager
 
 	protected virtual void Start()
 	{
+		PluginManager.Instance.OnAdsShowHandler += OnAdsShowHandler;
+		PluginManager.Instance.OnAdsRemoveHandler += OnAdsRemoveHandler;
 		StartPreLoad();
 	}
 
@@ -118,8 +120,8 @@ public abstract class GamePageManager : BasePageManager
     {
         if (at == AdType.AderBanner)
         {
-            // Pauses game time only for banner ads; these handlers are unsubscribed in OnDestroy,
-            // so whoever subscribes them must do it on the same PluginManager instance.
+            // Pauses game time only for banner ads; these handlers are subscribed in Start and
+            // unsubscribed in OnDestroy.
             Time.timeScale = 0;
         }
     }

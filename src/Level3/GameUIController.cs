@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using Sound;
 using DG.Tweening.Plugins.Options;
 using Bone2D;
 

@@ -438,9 +438,9 @@ namespace Level3
 				Image dropImage = dragTool.transform.Find ("Drop").GetComponent<Image> ();
 
 				string spriteColorName =  "colorant_" + currentSelectedIndex + "_" + i;
-				colorImage.sprite = cachedSprite ["Atlas_rainbow_color/" + spriteColorName];
+				colorImage.sprite = BasePageManager.cachedSprite ["Atlas_rainbow_color/" + spriteColorName];
 				string spriteDropName = "color" + currentSelectedIndex + "_" + i;
-				dropImage.sprite = cachedSprite ["Atlas_rainbow_color/" + spriteDropName];
+				dropImage.sprite = BasePageManager.cachedSprite ["Atlas_rainbow_color/" + spriteDropName];
 			}
 		}
 		void StartAddColor()

@@ -338,5 +338,10 @@ namespace Level4
         {
             base.OnGameDone();
         }
+
+        protected override void OnAllToolsDone()
+        {
+            LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>("SlimeInteractionChoosePopup", transform);
+        }
     }
 }

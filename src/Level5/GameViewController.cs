@@ -12,6 +12,7 @@ namespace Level5
     /// </summary>
     public class GameViewController : BaseGameViewController
     {
+        public LevelStartStory story;
         // Use this for initialization
         void Start()
         {
@@ -19,12 +20,15 @@ namespace Level5
         }
 
         /// <summary>
-        /// Returns without calling the callback, so the UI that StartGame shows from this callback
-        /// never appears.
+        /// Plays the level's start story and calls back when it ends, like FinishGameViewController.
         /// </summary>
         public void ShowStory(Action callBack)
         {
-
+            StartCoroutine(DelayCallBack(0.1f, () =>
+            {
+                story.StartStory();
+                story.OnStoryEnd += callBack;
+            }));
         }
 
         protected override void PreLoadComplete()

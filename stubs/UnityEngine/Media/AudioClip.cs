@@ -1,0 +1,29 @@
+// Stand-in for UnityEngine's AudioClip (a named length; no samples).
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        // Seconds; a placeholder clip lasts 1 s.
+        [SerializeField]
+        internal float m_Length = 1f;
+
+        /// <summary>Stand-in only: a 1 s placeholder clip (placeholders for missing sound).</summary>
+        public AudioClip()
+        {
+        }
+
+        public float length
+        {
+            get { return m_Length; }
+        }
+
+        /// <summary>A silent clip of lengthSamples at frequency Hz (length = lengthSamples / frequency seconds).</summary>
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            AudioClip clip = new AudioClip();
+            clip.name = name;
+            clip.m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
+            return clip;
+        }
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for UnityEngine's ParticleSystem (play state over its duration on game time; no particles are simulated).
+namespace UnityEngine
+{
+    public sealed class ParticleSystem : Component
+    {
+        /// <summary>The main module; a view whose setters write through to the system, as in Unity.</summary>
+        public struct MainModule
+        {
+            private readonly ParticleSystem m_ParticleSystem;
+
+            internal MainModule(ParticleSystem particleSystem)
+            {
+                m_ParticleSystem = particleSystem;
+            }
+
+            public float duration
+            {
+                get { return m_ParticleSystem.m_Duration; }
+                set { m_ParticleSystem.m_Duration = value; }
+            }
+
+            public bool loop
+            {
+                get { return m_ParticleSystem.m_Loop; }
+                set { m_ParticleSystem.m_Loop = value; }
+            }
+        }
+
+        // Unity's defaults for a new system: 5 s, looping.
+        [SerializeField]
+        private float m_Duration = 5f;
+
+        [SerializeField]
+        private bool m_Loop = true;
+
+        // The instance id of the system that was started (0: stopped). A copy made by Instantiate carries the
+        // original's id, so it starts out stopped, as a fresh copy does in Unity.
+        [SerializeField]
+        private int m_PlayingId;
+
+        [SerializeField]
+        private bool m_Paused;
+
+        // Game time of the (re)start, and the seconds already played before a pause.
+        [SerializeField]
+        private float m_StartedAt;
+
+        [SerializeField]
+        private float m_PlayedBeforePause;
+
+        public MainModule main
+        {
+            get { return new MainModule(this); }
+        }
+
+        /// <summary>True from Play until main.duration has passed (never ends when looping), or until Stop.</summary>
+        public bool isPlaying
+        {
+            get
+            {
+                if (!Started || m_Paused)
+                    return false;
+                return m_Loop || PlayedTime() < m_Duration;
+            }
+        }
+
+        public bool isPaused
+        {
+            get { return Started && m_Paused; }
+        }
+
+        public void Play()
+        {
+            Play(true);
+        }
+
+        /// <summary>A playing system keeps playing; a paused one resumes; a stopped or finished one starts again.</summary>
+        public void Play(bool withChildren)
+        {
+            foreach (ParticleSystem system in Targets(withChildren))
+                system.PlaySelf();
+        }
+
+        public void Stop()
+        {
+            Stop(true);
+        }
+
+        public void Stop(bool withChildren)
+        {
+            foreach (ParticleSystem system in Targets(withChildren))
+            {
+                system.m_PlayingId = 0;
+                system.m_Paused = false;
+            }
+        }
+
+        public void Pause()
+        {
+            Pause(true);
+        }
+
+        public void Pause(bool withChildren)
+        {
+            foreach (ParticleSystem system in Targets(withChildren))
+            {
+                if (!system.isPlaying)
+                    continue;
+                system.m_PlayedBeforePause = system.PlayedTime();
+                system.m_Paused = true;
+            }
+        }
+
+        /// <summary>Removes the particles already emitted; the play state is unchanged.</summary>
+        public void Clear()
+        {
+            Clear(true);
+        }
+
+        public void Clear(bool withChildren)
+        {
+            // Headless there are no particles to remove.
+        }
+
+        /// <summary>Emits count particles at once; headless there is nothing to show.</summary>
+        public void Emit(int count)
+        {
+        }
+
+        private void PlaySelf()
+        {
+            if (Started && m_Paused)
+            {
+                m_Paused = false;
+                m_StartedAt = Time.time - m_PlayedBeforePause;
+                return;
+            }
+            if (isPlaying)
+                return;
+            m_PlayingId = GetInstanceID();
+            m_Paused = false;
+            m_StartedAt = Time.time;
+        }
+
+        private bool Started
+        {
+            get { return m_PlayingId != 0 && m_PlayingId == GetInstanceID(); }
+        }
+
+        private float PlayedTime()
+        {
+            return m_Paused ? m_PlayedBeforePause : Time.time - m_StartedAt;
+        }
+
+        private ParticleSystem[] Targets(bool withChildren)
+        {
+            if (!withChildren)
+                return new[] { this };
+            return GetComponentsInChildren<ParticleSystem>(true);
+        }
+    }
+}

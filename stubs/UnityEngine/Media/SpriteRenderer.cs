@@ -1,0 +1,40 @@
+// Stand-in for UnityEngine's SpriteRenderer (sprite, tint and flipX; nothing is drawn).
+namespace UnityEngine
+{
+    public sealed class SpriteRenderer : Renderer
+    {
+        [SerializeField]
+        private Sprite m_Sprite;
+
+        [SerializeField]
+        private Color m_Color = Color.white;
+
+        [SerializeField]
+        private bool m_FlipX;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public bool flipX
+        {
+            get { return m_FlipX; }
+            set { m_FlipX = value; }
+        }
+
+        internal override Material DefaultMaterial()
+        {
+            Material material = new Material(Shader.Find("Sprites/Default"));
+            material.name = "Sprites-Default";
+            return material;
+        }
+    }
+}

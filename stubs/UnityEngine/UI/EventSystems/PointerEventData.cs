@@ -1,0 +1,86 @@
+// Stand-in for UnityEngine.EventSystems' PointerEventData (the one pointer's state, reused across events).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton
+        {
+            Left = 0,
+            Right = 1,
+            Middle = 2
+        }
+
+        private GameObject m_PointerPress;
+
+        public GameObject pointerEnter { get; set; }
+        public GameObject lastPress { get; private set; }
+        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public RaycastResult pointerCurrentRaycast { get; set; }
+        public RaycastResult pointerPressRaycast { get; set; }
+        public List<GameObject> hovered = new List<GameObject>();
+        public bool eligibleForClick { get; set; }
+        public int pointerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public float clickTime { get; set; }
+        public int clickCount { get; set; }
+        public Vector2 scrollDelta { get; set; }
+        public bool useDragThreshold { get; set; }
+        public bool dragging { get; set; }
+        public InputButton button { get; set; }
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+            eligibleForClick = false;
+            pointerId = -1;
+            position = Vector2.zero;
+            delta = Vector2.zero;
+            pressPosition = Vector2.zero;
+            clickTime = 0f;
+            clickCount = 0;
+            scrollDelta = Vector2.zero;
+            useDragThreshold = true;
+            dragging = false;
+            button = InputButton.Left;
+        }
+
+        // Setting a new press remembers the previous one in lastPress, as Unity does.
+        public GameObject pointerPress
+        {
+            get { return m_PointerPress; }
+            set
+            {
+                if (m_PointerPress == value)
+                    return;
+                lastPress = m_PointerPress;
+                m_PointerPress = value;
+            }
+        }
+
+        public Camera enterEventCamera
+        {
+            get { return pointerCurrentRaycast.gameObject == null ? null : Camera.main; }
+        }
+
+        public Camera pressEventCamera
+        {
+            get { return pointerPressRaycast.gameObject == null ? null : Camera.main; }
+        }
+
+        public bool IsPointerMoving()
+        {
+            return delta.sqrMagnitude > 0f;
+        }
+
+        public override string ToString()
+        {
+            return "Position: " + position + "\ndelta: " + delta + "\neligibleForClick: " + eligibleForClick
+                + "\npointerEnter: " + pointerEnter + "\npointerPress: " + pointerPress
+                + "\npointerDrag: " + pointerDrag + "\ndragging: " + dragging;
+        }
+    }
+}
