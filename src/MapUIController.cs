@@ -27,8 +27,7 @@ public class MapUIController : MonoBehaviour
     List<float> m_TopBtnStayPosY = new List<float>();
 
     /// <summary>
-    /// Hides the top buttons above their places and the level buttons at zero scale, and routes
-    /// each level button's click to the map view.
+    /// Hides the top buttons above their places and the level buttons at zero scale.
     /// </summary>
     public void Init()
     {
@@ -42,8 +41,6 @@ public class MapUIController : MonoBehaviour
 
         foreach (ToolIconButton btn in chooseBtnParent.GetComponentsInChildren<ToolIconButton>(true))
         {
-            // Each listener captures its own button, so the view gets the level from its index.
-            btn.onClickEvent.AddListener(() => MapPageManager.Instance.viewController.OnSlimeClick(btn));
             btn.transform.localScale = Vector3.zero;
         }
     }
