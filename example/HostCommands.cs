@@ -58,7 +58,7 @@ public static class HostCommands
     public static bool Tap(string name)
     {
         GameObject target = Find(name);
-        if (target == null)
+        if (target == null || !OnScreen(name, Headless.WorldToScreen(target.transform.position)))
         {
             return false;
         }
@@ -85,6 +85,10 @@ public static class HostCommands
         }
         Vector2 start = Headless.WorldToScreen(from.transform.position);
         Vector2 end = Headless.WorldToScreen(to.transform.position);
+        if (!OnScreen(name, start))
+        {
+            return false;
+        }
         Headless.PointerMove(start);
         Headless.Step();
         Headless.PointerDown();
@@ -102,6 +106,19 @@ public static class HostCommands
         Headless.PointerUp();
         Headless.Step();
         return true;
+    }
+
+    /// <summary>
+    /// A finger touches only the screen: an object slid off it (a tool not yet offered or put away) says so.
+    /// </summary>
+    static bool OnScreen(string name, Vector2 at)
+    {
+        bool on = at.x >= 0 && at.y >= 0 && at.x <= Screen.width && at.y <= Screen.height;
+        if (!on)
+        {
+            Headless.Log(name + " is off screen");
+        }
+        return on;
     }
 
     /// <summary>

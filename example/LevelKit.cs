@@ -37,13 +37,19 @@ public static class LevelKit
     public static RectTransform Canvas<TUI>() where TUI : BaseGameUIController
     {
         var canvas = Builder.Canvas();
-        Builder.Button("StoreBtn", canvas, -500, 430, () => BasePopUp.Show<IapPopUp>("IapPopUp"));
-        Builder.Image("HomeBtn", canvas, -380, 430);
-        Builder.Image("MoreBtnInGame", canvas, 500, 430);
+        // The top buttons hang from the top edge: ShowUI drops them to 70 px below it.
+        var top = Builder.Rect("Top_Anchor", canvas, 0, 360, 0, 0);
+        Builder.Button("StoreBtn", top, -500, 70, () => BasePopUp.Show<IapPopUp>("IapPopUp"));
+        Builder.Image("HomeBtn", top, -380, 70);
+        Builder.Image("MoreBtnInGame", top, 500, 70);
         Builder.Add<UITouchScale>(Builder.Image("PrevBtn", canvas, -540, -280));
         Builder.Add<UITouchScale>(Builder.Image("NextBtn", canvas, 540, -280));
-        Builder.Image("Hand", Builder.Rect("HandUITip", canvas), 0, 0).raycastTarget = false;
-        Builder.Image("HandClickTip", canvas).raycastTarget = false;
+        var handTip = Builder.Rect("HandUITip", canvas);
+        Builder.Image("Hand", handTip, 0, 0).raycastTarget = false;
+        var handClickTip = Builder.Image("HandClickTip", canvas);
+        handClickTip.raycastTarget = false;
+        handTip.gameObject.SetActive(false);
+        handClickTip.gameObject.SetActive(false);
 
         var left = Builder.Rect("Left_Anchor", canvas, -640, 0, 0, 0);
         Builder.Rect("FirstBar", left, 103, 0, 200, 600);

@@ -12,7 +12,7 @@ using UnityEngine.EventSystems;
 /// onToolStart / onToolEnd are not raised here: each subclass raises them in its own begin/end
 /// overrides.
 /// </summary>
-public abstract class BaseTool : MonoBehaviour
+public abstract class BaseTool : MonoBehaviour, IPointerClickHandler
 {
     public enum LockType
     {
@@ -155,6 +155,17 @@ public abstract class BaseTool : MonoBehaviour
     bool IsUnlocked(PointerEventData eventData)
     {
         return this == null || lockType != LockType.Video;
+    }
+
+    /// <summary>
+    /// A tap on a video-locked tool opens the shop, whose reward video unlocks it.
+    /// </summary>
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (lockType == LockType.Video)
+        {
+            BasePopUp.Show<IapPopUp>("IapPopUp").SetVideoUnlockCallback(id, Unlock);
+        }
     }
 
     protected virtual void OnDragToolBegin(UGUIDrag drag, PointerEventData eventData)

@@ -6,7 +6,8 @@ using UnityEngine;
 /// "Canvas"-tagged object; shows nest, and the blocker goes only when every Show has had its
 /// Remove. There is one counted layer: the name only picks the prefab when a blocker is made.
 /// The count lives on a hidden object kept across scene loads; if a scene change destroyed the
-/// blocker while the count is up, the next Show makes a new one.
+/// blocker while the count is up, the Shows that scene left open are dropped and the next Show
+/// makes a new one.
 /// </summary>
 public class BlockLayer : MonoBehaviour
 {
@@ -33,6 +34,11 @@ public class BlockLayer : MonoBehaviour
     public static void Show(string prefabName)
     {
         BlockLayer layer = Instance;
+        if (!ReferenceEquals(layer.m_blocker, null) && !layer.m_blocker)
+        {
+            layer.StopAllCoroutines();
+            layer.m_count = layer.m_pendingRemoves = 0;
+        }
         layer.m_count++;
         if (layer.m_blocker)
         {

@@ -675,7 +675,7 @@ public class CommonToolLogicManager : MonoBehaviour
         tool.SetDragEnable(false);
         var currentTargetPos = targetTrans.position;
         BlockLayer.Show("BlockLayer2");
-        tool.transform.DOJump(currentTargetPos + offset, power, 1 ,duration).SetRelative()
+        tool.transform.DOJump(currentTargetPos + offset, power, 1 ,duration)
             .OnComplete(() =>
             {
                 BlockLayer.Remove(0);

@@ -1,9 +1,10 @@
-using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// Pauses and resumes the game on the Messenger events EVENT_PAUSE and EVENT_RESUME (sent by the
-/// modal tip pop-up). While any pause is on, game time stands still (Time.timeScale 0); the last
-/// resume restores the timeScale that was in force before the first pause.
+/// modal tip pop-up). The first pause stops the tweens running then (DOTween.PauseAll), so the
+/// pop-up's own tweens, started after it, still play; the last resume plays them again. Game time
+/// (Time.timeScale) is left alone: at 0 the pop-up could neither open nor close.
 /// </summary>
 public static class Director
 {
@@ -15,7 +16,6 @@ public static class Director
     public static readonly string EVENT_RESUME = "event_resume";
 
     static int m_pauseCount;
-    static float m_timeScaleBeforePause = 1f;
 
     static Director()
     {
@@ -25,28 +25,18 @@ public static class Director
 
     static void OnPause()
     {
-        // A pause that finds time running starts afresh: whatever set timeScale meanwhile (e.g.
-        // the banner handler of GamePageManager) has ended the earlier pauses.
-        if (m_pauseCount == 0 || Time.timeScale != 0)
+        if (m_pauseCount++ == 0)
         {
-            m_pauseCount = 0;
-            m_timeScaleBeforePause = Time.timeScale;
+            DOTween.PauseAll();
         }
-        m_pauseCount++;
-        Time.timeScale = 0;
     }
 
     static void OnResume()
     {
         // A resume without a matching pause is ignored.
-        if (m_pauseCount == 0)
+        if (m_pauseCount > 0 && --m_pauseCount == 0)
         {
-            return;
-        }
-        m_pauseCount--;
-        if (m_pauseCount == 0)
-        {
-            Time.timeScale = m_timeScaleBeforePause;
+            DOTween.PlayAll();
         }
     }
 }

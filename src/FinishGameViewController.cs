@@ -24,6 +24,7 @@ public class FinishGameViewController : BaseView
             // StartStory would be missed.
             story.OnStoryEnd += () =>
              {
+                 callBack?.Invoke();
                  ShowNextSummary();
 
              };

@@ -137,8 +137,8 @@ public class HiddenSelectUI : MonoBehaviour {
         Level2.LevelPageManager.Instance.HideFingerTip();
         if (targetHiddContentList.Count == 0)
         {
-            // This fails if nothing has subscribed to OnAllFinished.
-            OnAllFinished();
+            // Raised only when something has subscribed to OnAllFinished.
+            if (OnAllFinished != null) OnAllFinished();
             Dismiss(1);
         }
     }

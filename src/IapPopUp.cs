@@ -215,6 +215,15 @@ public class IapPopUp : BasePopUp {
         m_videoId = id;
     }
 
+    public void OnClickVideo()
+    {
+        if (!enabled)
+            return;
+        PluginManager.Instance.OnAdsRewardHandler += OnAdsRewardHandler;
+        PluginManager.Instance.OnAdsRemoveHandler += OnAdsRemovedHandler;
+        PluginManager.Instance.adsPlugin.ShowRewardVideo(m_videoId);
+    }
+
     /// <summary>
     /// The video listeners are removed before the result is checked. Only a completed video unlocks
     /// the item.

@@ -127,7 +127,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         m_hovering = false;
         m_startPosition = target.position;
         m_hasStartPosition = true;
-        Vector3 pointer = PointerToWorld(eventData.position);
+        Vector3 pointer = PointerToWorld(eventData.pressPosition);
         m_grabOffset = target.position - pointer;
         if (OnDragToolBeginAction != null)
         {

@@ -5,7 +5,8 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Press-to-scale button: a press shrinks it, the release puts its scale back, and a tap (press
 /// and release on it) raises onTouchClick. While the component is off it does nothing, so a press
-/// made while it was off never clicks.
+/// made while it was off never clicks. Each press, release and tap is also sent upwards as
+/// TouchDown / TouchUp / Click with this component, so a ControlPad above hears its buttons.
 /// </summary>
 public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
 {
@@ -28,6 +29,7 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         m_clickArmed = true;
         m_releaseScale = transform.localScale;
         transform.localScale = m_releaseScale * PressScale;
+        SendMessageUpwards("TouchDown", this, SendMessageOptions.DontRequireReceiver);
     }
 
     /// <summary>
@@ -41,6 +43,7 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
         m_pressed = false;
         transform.localScale = m_releaseScale;
+        SendMessageUpwards("TouchUp", this, SendMessageOptions.DontRequireReceiver);
     }
 
     public void OnPointerClick(PointerEventData eventData)
@@ -52,5 +55,6 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             return;
         }
         onTouchClick.Invoke();
+        SendMessageUpwards("Click", this, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's static DOTween class (To, Sequence, Kill).
+// Stand-in for DOTween's static DOTween class (To, Sequence, Kill, PauseAll, PlayAll).
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -35,6 +35,32 @@ namespace DG.Tweening
         public static Sequence Sequence()
         {
             return new Sequence();
+        }
+
+        /// <summary>Pauses every running tween (Director's pause); returns how many.</summary>
+        public static int PauseAll()
+        {
+            return SetPaused(true);
+        }
+
+        /// <summary>Plays again every paused tween; returns how many.</summary>
+        public static int PlayAll()
+        {
+            return SetPaused(false);
+        }
+
+        static int SetPaused(bool paused)
+        {
+            int count = 0;
+            foreach (Tween tween in TweenRunner.Running())
+            {
+                if (tween.active && tween.paused != paused)
+                {
+                    tween.paused = paused;
+                    count++;
+                }
+            }
+            return count;
         }
 
         /// <summary>

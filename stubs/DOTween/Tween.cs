@@ -23,6 +23,7 @@ namespace DG.Tweening
         internal bool active = true;            // false once killed or (on its own) completed
         internal bool started;
         internal bool completed;
+        internal bool paused;                   // DOTween.PauseAll: the runner skips it
         float m_Elapsed;
 
         internal Tween()

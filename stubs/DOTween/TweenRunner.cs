@@ -72,6 +72,10 @@ namespace DG.Tweening
                     tween.Stop(false);      // its target is gone: stop silently, no OnComplete
                     continue;
                 }
+                if (tween.paused)
+                {
+                    continue;
+                }
                 try
                 {
                     tween.Advance(deltaTime);

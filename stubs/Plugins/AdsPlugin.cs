@@ -52,4 +52,21 @@ public class AdsPlugin
         PluginManager.Instance.NotifyAdReward(itemName, 1, completed);
         PluginManager.Instance.NotifyAdRemove(AdType.RewardVideo);
     }
+
+    /// <summary>
+    /// Test-only: raises a banner ad being shown (true) or taken down (false), as the SDK would.
+    /// Nothing in the game calls this.
+    /// </summary>
+    public static void RaiseBanner(bool shown)
+    {
+        Debug.Log("[ad] " + AdType.AderBanner + (shown ? " shown" : " removed"));
+        if (shown)
+        {
+            PluginManager.Instance.NotifyAdShow(AdType.AderBanner);
+        }
+        else
+        {
+            PluginManager.Instance.NotifyAdRemove(AdType.AderBanner);
+        }
+    }
 }

@@ -49,6 +49,12 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
+
+        /// <summary>SendMessage on this object and then on each parent in turn (only DontRequireReceiver is modelled).</summary>
+        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+        {
+            for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     public class Behaviour : Component

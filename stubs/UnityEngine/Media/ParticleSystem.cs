@@ -24,6 +24,13 @@ namespace UnityEngine
                 get { return m_ParticleSystem.m_Loop; }
                 set { m_ParticleSystem.m_Loop = value; }
             }
+
+            /// <summary>Starts the system when its object becomes active; off unless a builder sets it.</summary>
+            public bool playOnAwake
+            {
+                get { return m_ParticleSystem.m_PlayOnAwake; }
+                set { m_ParticleSystem.m_PlayOnAwake = value; }
+            }
         }
 
         // Unity's defaults for a new system: 5 s, looping.
@@ -32,6 +39,9 @@ namespace UnityEngine
 
         [SerializeField]
         private bool m_Loop = true;
+
+        [SerializeField]
+        private bool m_PlayOnAwake;
 
         // The instance id of the system that was started (0: stopped). A copy made by Instantiate carries the
         // original's id, so it starts out stopped, as a fresh copy does in Unity.
@@ -125,6 +135,13 @@ namespace UnityEngine
         /// <summary>Emits count particles at once; headless there is nothing to show.</summary>
         public void Emit(int count)
         {
+        }
+
+        // Engine-called, as in Unity.
+        private void OnEnable()
+        {
+            if (m_PlayOnAwake)
+                PlaySelf();
         }
 
         private void PlaySelf()
