@@ -37,6 +37,7 @@ public class Level1Tests
         Play("drag PowderTool SodaTarget", "wait 9", "drag WaterTool WaterTarget", "wait 9", "drag BlenderTool BlenderTarget 4", "wait 1");
         var bowl = World.Active("bowl").GetComponent<Armature>();
         Assert.Equal(0, bowl.GetSlot("step1_glitter2").displayIndex);
+        Assert.Equal(0f, bowl.GetSlot("bowl_glitter_2").color.a);
         Assert.False(HostCommands.Drag("EyeWaterTool", "ContactTarget"));
 
         Play("drag BlenderTool BlenderTarget 7", "wait 2", "drag EyeWaterTool ContactTarget", "wait 9", "drag BlenderTool BlenderTarget 11", "wait 2");

@@ -303,7 +303,7 @@ namespace Level1
                     mainArmature.GetSlot("water").color = new Color(1, 1, 1, 0);
                     mainArmature.GetSlot("Bakingsoda").color = new Color(1, 1, 1, 0);
                     mainArmature.GetSlot("contact_solution").color = new Color(1, 1, 1, 0);
-                    mainArmature.GetSlot("bowl_glitter_3").color = new Color(1, 1, 1, 0);
+                    mainArmature.GetSlot("bowl_glitter_" + currentSelectedIndex).color = new Color(1, 1, 1, 0);
                 }
                 else
                 {

@@ -1,10 +1,9 @@
 // Stand-in for the billing SDK's product type enum, passed with a purchase request.
 
 /// <summary>
-/// Kind of store product: bought once and kept, or used up and bought again.
+/// Kind of store product: bought once and kept.
 /// </summary>
 public enum SkuType
 {
-    NonConsumable,
-    Consumable
+    NonConsumable
 }

@@ -1,25 +1,13 @@
-// Stand-in for Spine's AnimationState (which animation each track is set to).
-using System.Collections.Generic;
-
+// Stand-in for Spine's AnimationState (SetAnimation hands back the track's new entry; nothing is played).
 namespace Spine
 {
     public class AnimationState
     {
-        readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
-
-        /// <summary>Sets the track's animation, replacing the one there.</summary>
+        /// <summary>A new entry for the track's animation.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
-            m_Tracks[trackIndex] = entry;
             return entry;
-        }
-
-        /// <summary>The track's current entry, or null.</summary>
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry entry;
-            return m_Tracks.TryGetValue(trackIndex, out entry) ? entry : null;
         }
     }
 }

@@ -21,15 +21,5 @@ namespace Spine.Unity
                 return m_State;
             }
         }
-
-        /// <summary>The animation set on track 0, or null.</summary>
-        public string AnimationName
-        {
-            get
-            {
-                TrackEntry entry = state.GetCurrent(0);
-                return entry != null ? entry.AnimationName : null;
-            }
-        }
     }
 }

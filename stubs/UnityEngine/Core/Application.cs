@@ -7,8 +7,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }

@@ -1,8 +1,7 @@
-// Stand-in for Unity's coroutine scheduler and MonoBehaviour.Invoke timers.
+// Stand-in for Unity's coroutine scheduler.
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -12,7 +11,6 @@ namespace UnityEngine
         internal enum WaitKind { NextFrame, Seconds, EndOfFrame, Custom, Instruction }
 
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Finished;
         internal WaitKind m_Kind;
@@ -30,17 +28,9 @@ namespace UnityEngine
         static List<Coroutine> s_Waiting = new List<Coroutine>();
         static List<Coroutine> s_EndOfFrame = new List<Coroutine>();
 
-        sealed class PendingInvoke
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public double at;
-        }
-        static readonly List<PendingInvoke> s_Invokes = new List<PendingInvoke>();
-
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { m_Owner = owner, m_Routine = routine };
+            Coroutine co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             owner.m_Coroutines.Add(co);
             Advance(co);
@@ -166,10 +156,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The frame's coroutine phase (after Update): due Invokes, then coroutines whose wait is over.</summary>
+        /// <summary>The frame's coroutine phase (after Update): coroutines whose wait is over.</summary>
         internal static void RunWaiting()
         {
-            RunInvokes();
             List<Coroutine> snapshot = s_Waiting;
             s_Waiting = new List<Coroutine>();
             foreach (Coroutine co in snapshot)
@@ -189,46 +178,10 @@ namespace UnityEngine
                 if (!co.m_Finished) Advance(co);
         }
 
-        // ---- Invoke ----
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
-        {
-            s_Invokes.Add(new PendingInvoke { owner = owner, method = method, at = Time.timeAsDouble + delay });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            s_Invokes.RemoveAll(p => ReferenceEquals(p.owner, owner) && (method == null || p.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(p => ReferenceEquals(p.owner, owner) && p.method == method);
-        }
-
-        static void RunInvokes()
-        {
-            if (s_Invokes.Count == 0) return;
-            foreach (PendingInvoke p in s_Invokes.ToArray())
-            {
-                if (Time.timeAsDouble < p.at - 1e-5) continue;
-                s_Invokes.Remove(p);
-                if (p.owner.m_Destroyed) continue;
-                MethodInfo m = Lifecycle.Methods.Find(p.owner.GetType(), p.method);
-                if (m == null)
-                {
-                    Debug.LogError("Trying to Invoke method: " + p.owner.GetType().Name + "." + p.method + " couldn't be called.");
-                    continue;
-                }
-                Lifecycle.Invoke(p.owner, m);
-            }
-        }
-
         internal static void Reset()
         {
             s_Waiting = new List<Coroutine>();
             s_EndOfFrame = new List<Coroutine>();
-            s_Invokes.Clear();
         }
     }
 }

@@ -7,11 +7,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Headless.Log(Format(message)); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Headless.Log("[warning] " + Format(message)); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 
         public static void LogError(object message)
         {
@@ -19,8 +15,6 @@ namespace UnityEngine
             Headless.Errors.Add(text);
             Headless.Log("[error] " + text);
         }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 
         public static void LogException(Exception exception)
         {
@@ -30,7 +24,6 @@ namespace UnityEngine
             Headless.Errors.Add(text);
             Headless.Log("[exception] " + text);
         }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
 
         static string Format(object message)
         {

@@ -187,14 +187,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_Components)
-                if (type.IsInstanceOfType(c) && !c.m_Destroyed) list.Add(c);
-            return list.ToArray();
-        }
-
         /// <summary>This object first, then depth first; inactive objects only when includeInactive.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -295,14 +287,6 @@ namespace UnityEngine
             foreach (GameObject go in Lifecycle.SceneObjects())
                 if (go.m_Tag == tag && go.activeInHierarchy) return go;
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Lifecycle.SceneObjects())
-                if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
         }
     }
 }

@@ -68,7 +68,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
-        public static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
         internal static Action SceneBuilder(string name)
         {
             Action build;
@@ -94,18 +93,6 @@ namespace UnityEngine
         {
             double start = Time.unscaledTimeAsDouble;
             while (Time.unscaledTimeAsDouble - start < seconds - 1e-6) Frame();
-        }
-
-        /// <summary>Steps frames until the condition holds (true) or maxSeconds of unscaled time pass (false).</summary>
-        public static bool RunUntil(Func<bool> condition, float maxSeconds = 60f)
-        {
-            double start = Time.unscaledTimeAsDouble;
-            while (true)
-            {
-                if (condition()) return true;
-                if (Time.unscaledTimeAsDouble - start >= maxSeconds - 1e-6) return false;
-                Frame();
-            }
         }
 
         /// <summary>Every scene object, depth-first pre-order, roots in order, inactive and DontDestroyOnLoad

@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Component> s_PendingStarts = new List<Component>();
         // Scene components made while a builder ran (some may sit outside the roots, e.g. hidden defaults).
         static readonly List<Component> s_Deferred = new List<Component>();
-        static readonly List<KeyValuePair<Object, double>> s_PendingDestroys = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> s_PendingDestroys = new List<Object>();
         static int s_Deferring;
         static int s_PrefabBuilding;
 
@@ -266,23 +266,19 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void DestroyLater(Object obj, double at)
+        internal static void DestroyLater(Object obj)
         {
             if (!Object.IsAlive(obj)) return;
-            s_PendingDestroys.Add(new KeyValuePair<Object, double>(obj, at));
+            s_PendingDestroys.Add(obj);
         }
 
-        /// <summary>End of frame: destroys what Destroy asked for (timed ones once their time has come).</summary>
+        /// <summary>End of frame: destroys what Destroy asked for.</summary>
         internal static void RunDestroys()
         {
             if (s_PendingDestroys.Count == 0) return;
-            KeyValuePair<Object, double>[] snapshot = s_PendingDestroys.ToArray();
+            Object[] snapshot = s_PendingDestroys.ToArray();
             s_PendingDestroys.Clear();
-            foreach (KeyValuePair<Object, double> p in snapshot)
-            {
-                if (p.Value >= 0 && Time.timeAsDouble < p.Value - 1e-6) s_PendingDestroys.Add(p);
-                else DestroyNow(p.Key);
-            }
+            foreach (Object obj in snapshot) DestroyNow(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -308,10 +304,7 @@ namespace UnityEngine
                 {
                     Disable(c);
                     if (c is MonoBehaviour)
-                    {
                         Coroutines.StopAll((MonoBehaviour)c);
-                        Coroutines.CancelInvoke((MonoBehaviour)c, null);
-                    }
                 }
             foreach (GameObject g in all)
                 foreach (Component c in g.m_Components.ToArray())
@@ -333,10 +326,7 @@ namespace UnityEngine
             Disable(c);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)
-            {
                 Coroutines.StopAll(mb);
-                Coroutines.CancelInvoke(mb, null);
-            }
             if (c.m_Awoken) Invoke(c, Methods.For(c.GetType()).OnDestroy);
             c.m_Destroyed = true;
             if (!ReferenceEquals(c.m_GameObject, null)) c.m_GameObject.m_Components.Remove(c);

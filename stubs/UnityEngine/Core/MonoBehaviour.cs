@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's MonoBehaviour: coroutines, Invoke and print (lifecycle calls come from Lifecycle).
+// Stand-in for UnityEngine's MonoBehaviour: coroutines and print (lifecycle calls come from Lifecycle).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,25 +25,7 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            if (routine == null) return;
-            foreach (Coroutine c in m_Coroutines.ToArray())
-                if (c.m_Routine == routine) Coroutines.Stop(c);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this) Coroutines.Stop(routine);
-        }
-
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
-
-        /// <summary>Calls the named parameterless method after `time` seconds of scaled time.</summary>
-        public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time); }
-        public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -56,11 +56,7 @@ namespace UnityEngine
         // ---- destruction ----
 
         /// <summary>Destroyed at the end of the current frame.</summary>
-        public static void Destroy(Object obj) { Lifecycle.DestroyLater(obj, -1.0); }
-        public static void Destroy(Object obj, float t)
-        {
-            Lifecycle.DestroyLater(obj, t > 0f ? Time.timeAsDouble + t : -1.0);
-        }
+        public static void Destroy(Object obj) { Lifecycle.DestroyLater(obj); }
         public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyNow(obj); }
 
@@ -75,32 +71,7 @@ namespace UnityEngine
 
         // ---- instantiation ----
 
-        public static Object Instantiate(Object original) { return Serialization.Instantiate(original, null, true); }
-        public static Object Instantiate(Object original, Transform parent) { return Serialization.Instantiate(original, parent, false); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Serialization.Instantiate(original, null, true); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Serialization.Instantiate(original, parent, false);
-        }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Serialization.Instantiate(original, parent, worldPositionStays);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = (T)Serialization.Instantiate(original, parent, true);
-            Transform t = copy is GameObject ? (copy as GameObject).transform : (copy is Component ? (copy as Component).transform : null);
-            if (IsAlive(t))
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return copy;
-        }
 
         // ---- finding ----
 
@@ -120,10 +91,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             foreach (Object o in Lifecycle.FindActive(typeof(T))) list.Add((T)o);
             return list.ToArray();
-        }
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(Lifecycle.FindActive(type)).ToArray();
         }
     }
 }

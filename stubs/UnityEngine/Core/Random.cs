@@ -6,8 +6,6 @@ namespace UnityEngine
         internal const int DefaultSeed = 12345;
         static System.Random s_Rng = new System.Random(DefaultSeed);
 
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
-
         /// <summary>A float in [0, 1], both ends included.</summary>
         public static float value { get { return (float)(s_Rng.Next(0, 16777217) / 16777216.0); } }
 
@@ -21,19 +19,6 @@ namespace UnityEngine
 
         /// <summary>Both ends included.</summary>
         public static float Range(float min, float max) { return min + (max - min) * value; }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    float x = (float)(s_Rng.NextDouble() * 2.0 - 1.0);
-                    float y = (float)(s_Rng.NextDouble() * 2.0 - 1.0);
-                    if (x * x + y * y <= 1f) return new Vector2(x, y);
-                }
-            }
-        }
 
         internal static void Reseed() { s_Rng = new System.Random(DefaultSeed); }
     }

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
         internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
-        internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 
         public Vector2 anchoredPosition
         {
@@ -17,9 +15,6 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
 
         /// <summary>The local rect: sizeDelta placed around the pivot.</summary>
         public Rect rect

@@ -19,7 +19,6 @@ namespace UnityEngine
         internal static Func<Type, string, Object> PlaceholderFactory;
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
 
         /// <summary>A registered prefab (its root, or the root's component of the type), else a registered asset,
         /// else a TextAsset file, else a placeholder Sprite/Texture2D/AudioClip/Material, else null.</summary>
@@ -52,7 +51,6 @@ namespace UnityEngine
 
         /// <summary>Done on the next frame, with asset null when nothing is there.</summary>
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             ResourceRequest request = new ResourceRequest();
@@ -68,7 +66,6 @@ namespace UnityEngine
             foreach (Object o in All(path, typeof(T))) list.Add((T)o);
             return list.ToArray();
         }
-        public static Object[] LoadAll(string path) { return All(path, typeof(Object)).ToArray(); }
 
         static List<Object> All(string path, Type type)
         {

@@ -8,10 +8,7 @@ namespace UnityEngine
         internal byte[] m_Bytes = new byte[0];
 
         public TextAsset() { }
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
-
-        public byte[] bytes { get { return m_Bytes; } }
 
         /// <summary>The bytes as UTF-8 (a byte-order mark is dropped).</summary>
         public string text

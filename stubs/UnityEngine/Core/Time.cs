@@ -6,15 +6,12 @@ namespace UnityEngine
         static double s_Time;
         static double s_UnscaledTime;
         static float s_DeltaTime;
-        static float s_UnscaledDeltaTime;
         static float s_TimeScale = 1f;
         static int s_FrameCount;
 
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_DeltaTime; } }
         public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
         public static int frameCount { get { return s_FrameCount; } }
         public static float timeScale
         {
@@ -28,7 +25,6 @@ namespace UnityEngine
         /// <summary>Starts a new frame: advances the clocks by one fixed step.</summary>
         internal static void Advance(float step)
         {
-            s_UnscaledDeltaTime = step;
             s_DeltaTime = step * s_TimeScale;
             s_UnscaledTime += step;
             s_Time += s_DeltaTime;
@@ -38,7 +34,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = 0; s_UnscaledTime = 0;
-            s_DeltaTime = 0f; s_UnscaledDeltaTime = 0f;
+            s_DeltaTime = 0f;
             s_TimeScale = 1f;
             s_FrameCount = 0;
         }

@@ -29,7 +29,6 @@ namespace UnityEngine
         // ---- local values ----
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles
         {
@@ -74,16 +73,12 @@ namespace UnityEngine
             return ReferenceEquals(m_Parent, null) ? v : m_Parent.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             Vector3 v = ReferenceEquals(m_Parent, null) ? position : m_Parent.InverseTransformPoint(position);
             v = Quaternion.Inverse(m_LocalRotation) * (v - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -200,11 +195,6 @@ namespace UnityEngine
             for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent)
                 if (ReferenceEquals(t, parent)) return true;
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray()) child.SetParent(null, true);
         }
 
         /// <summary>Live and index-based, like Unity's: reparenting while iterating skips children.</summary>

@@ -1,19 +1,16 @@
 // Stand-in for UnityEngine's WWW over local files (file:// urls or plain paths); done as soon as it is made.
 using System;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly string m_Url;
         byte[] m_Bytes;
         string m_Error;
 
         public WWW(string url)
         {
-            m_Url = url;
             string path = LocalPath(url);
             try
             {
@@ -34,24 +31,12 @@ namespace UnityEngine
             return url;
         }
 
-        public string url { get { return m_Url; } }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
 
         /// <summary>Null on success, else the reason ("not found" for a missing file).</summary>
         public string error { get { return m_Error; } }
 
         public byte[] bytes { get { return m_Bytes ?? new byte[0]; } }
-
-        public string text
-        {
-            get
-            {
-                byte[] b = bytes;
-                int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-            }
-        }
 
         /// <summary>A new blank texture, sized from the PNG header when the data is a PNG (else 0×0).</summary>
         public Texture2D texture

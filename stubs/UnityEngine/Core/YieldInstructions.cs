@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's yield instructions (what a coroutine may yield).
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -47,31 +46,12 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>Done once isDone; yielding one waits for that.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        internal bool m_Done;
         internal int m_DoneFrame = int.MaxValue;
-        internal float m_Progress;
 
-        public bool isDone { get { return m_Done || Time.frameCount >= m_DoneFrame; } }
-        public float progress { get { return isDone ? 1f : m_Progress; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
+        public bool isDone { get { return Time.frameCount >= m_DoneFrame; } }
 
         internal override bool KeepWaiting { get { return !isDone; } }
     }

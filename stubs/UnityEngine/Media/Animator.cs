@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField]
         private string m_StateName;
 
-        [SerializeField]
-        private int m_Layer;
-
-        [SerializeField]
-        private float m_StartNormalizedTime;
-
         // State time (speed-weighted seconds) banked up to m_BankedAt (game time), so speed changes
         // only affect the time that follows them.
         [SerializeField]
@@ -39,18 +33,6 @@ namespace UnityEngine
             get { return m_StateName; }
         }
 
-        /// <summary>Stand-in only: the layer given to the last Play.</summary>
-        internal int currentStateLayer
-        {
-            get { return m_Layer; }
-        }
-
-        /// <summary>Stand-in only: the normalizedTime given to the last Play (0 when not given).</summary>
-        internal float currentStateStartNormalizedTime
-        {
-            get { return m_StartNormalizedTime; }
-        }
-
         /// <summary>Stand-in only: game-time seconds since the last Play, each weighted by the speed at the time.</summary>
         internal float currentStateTime
         {
@@ -62,11 +44,6 @@ namespace UnityEngine
             Play(stateName, -1, float.NegativeInfinity);
         }
 
-        public void Play(string stateName, int layer)
-        {
-            Play(stateName, layer, float.NegativeInfinity);
-        }
-
         /// <summary>
         /// Starts stateName. Without a normalizedTime (-infinity) a state that is already playing carries on,
         /// as in Unity; any other state starts from the beginning.
@@ -76,8 +53,6 @@ namespace UnityEngine
             if (float.IsNegativeInfinity(normalizedTime) && stateName == m_StateName)
                 return;
             m_StateName = stateName;
-            m_Layer = layer;
-            m_StartNormalizedTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
             m_BankedStateTime = 0f;
             m_BankedAt = Time.time;
         }

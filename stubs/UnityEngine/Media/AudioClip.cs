@@ -16,14 +16,5 @@ namespace UnityEngine
         {
             get { return m_Length; }
         }
-
-        /// <summary>A silent clip of lengthSamples at frequency Hz (length = lengthSamples / frequency seconds).</summary>
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            clip.m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f;
-            return clip;
-        }
     }
 }

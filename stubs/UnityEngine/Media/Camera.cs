@@ -3,15 +3,9 @@ namespace UnityEngine
 {
     public sealed class Camera : Behaviour
     {
-        // New cameras are orthographic here (the game is 2D); size as in Unity.
-        [SerializeField]
-        private bool m_Orthographic = true;
-
+        // Cameras are orthographic here (the game is 2D); size as in Unity.
         [SerializeField]
         private float m_OrthographicSize = 5f;
-
-        [SerializeField]
-        private float m_FieldOfView = 60f;
 
         // The camera Camera.main falls back on when the scene has none: not a scene object.
         private static Camera s_Default;
@@ -38,24 +32,11 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
-
         /// <summary>Half the view height in world units (orthographic).</summary>
         public float orthographicSize
         {
             get { return m_OrthographicSize; }
             set { m_OrthographicSize = value; }
-        }
-
-        /// <summary>The vertical view angle in degrees (perspective).</summary>
-        public float fieldOfView
-        {
-            get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
         }
 
         public float aspect
@@ -66,7 +47,7 @@ namespace UnityEngine
         /// <summary>Screen pixels (origin bottom-left) to world; position.z is the distance in front of the camera.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            float halfHeight = HalfHeightAt(position.z);
+            float halfHeight = m_OrthographicSize;
             float halfWidth = halfHeight * aspect;
             float x = (position.x / Screen.width * 2f - 1f) * halfWidth;
             float y = (position.y / Screen.height * 2f - 1f) * halfHeight;
@@ -80,19 +61,11 @@ namespace UnityEngine
         {
             Transform t = transform;
             Vector3 local = Quaternion.Inverse(t.rotation) * (position - t.position);
-            float halfHeight = HalfHeightAt(local.z);
+            float halfHeight = m_OrthographicSize;
             float halfWidth = halfHeight * aspect;
             float x = (local.x / halfWidth + 1f) * 0.5f * Screen.width;
             float y = (local.y / halfHeight + 1f) * 0.5f * Screen.height;
             return new Vector3(x, y, local.z);
-        }
-
-        // Half the view height at distance z in front of the camera.
-        private float HalfHeightAt(float z)
-        {
-            if (m_Orthographic)
-                return m_OrthographicSize;
-            return z * Mathf.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
         }
 
         private static Camera DefaultCamera()
@@ -102,7 +75,6 @@ namespace UnityEngine
                 GameObject go = GameObject.CreateRaw("Default Camera", false, false);
                 go.transform.position = new Vector3(0f, 0f, -10f);
                 Camera camera = go.AddComponent<Camera>();
-                camera.orthographic = true;
                 camera.orthographicSize = 3.6f;
                 s_Default = camera;
             }

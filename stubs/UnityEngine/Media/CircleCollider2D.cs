@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's CircleCollider2D (a circle of radius around offset, scaled by the larger of x/y scale).
+// Stand-in for UnityEngine's CircleCollider2D (a circle of radius around its position, scaled by the larger of x/y scale).
 namespace UnityEngine
 {
     public sealed class CircleCollider2D : Collider2D

@@ -30,10 +30,5 @@ namespace UnityEngine
         {
             return button == 0 && Headless.s_InputUpThisFrame;
         }
-
-        public static int touchCount
-        {
-            get { return 0; }
-        }
     }
 }

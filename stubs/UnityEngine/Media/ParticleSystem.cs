@@ -48,15 +48,9 @@ namespace UnityEngine
         [SerializeField]
         private int m_PlayingId;
 
-        [SerializeField]
-        private bool m_Paused;
-
-        // Game time of the (re)start, and the seconds already played before a pause.
+        // Game time of the (re)start.
         [SerializeField]
         private float m_StartedAt;
-
-        [SerializeField]
-        private float m_PlayedBeforePause;
 
         public MainModule main
         {
@@ -68,15 +62,10 @@ namespace UnityEngine
         {
             get
             {
-                if (!Started || m_Paused)
+                if (!Started)
                     return false;
-                return m_Loop || PlayedTime() < m_Duration;
+                return m_Loop || Time.time - m_StartedAt < m_Duration;
             }
-        }
-
-        public bool isPaused
-        {
-            get { return Started && m_Paused; }
         }
 
         public void Play()
@@ -84,7 +73,7 @@ namespace UnityEngine
             Play(true);
         }
 
-        /// <summary>A playing system keeps playing; a paused one resumes; a stopped or finished one starts again.</summary>
+        /// <summary>A playing system keeps playing; a stopped or finished one starts again.</summary>
         public void Play(bool withChildren)
         {
             foreach (ParticleSystem system in Targets(withChildren))
@@ -99,26 +88,7 @@ namespace UnityEngine
         public void Stop(bool withChildren)
         {
             foreach (ParticleSystem system in Targets(withChildren))
-            {
                 system.m_PlayingId = 0;
-                system.m_Paused = false;
-            }
-        }
-
-        public void Pause()
-        {
-            Pause(true);
-        }
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem system in Targets(withChildren))
-            {
-                if (!system.isPlaying)
-                    continue;
-                system.m_PlayedBeforePause = system.PlayedTime();
-                system.m_Paused = true;
-            }
         }
 
         /// <summary>Removes the particles already emitted; the play state is unchanged.</summary>
@@ -132,11 +102,6 @@ namespace UnityEngine
             // Headless there are no particles to remove.
         }
 
-        /// <summary>Emits count particles at once; headless there is nothing to show.</summary>
-        public void Emit(int count)
-        {
-        }
-
         // Engine-called, as in Unity.
         private void OnEnable()
         {
@@ -146,27 +111,15 @@ namespace UnityEngine
 
         private void PlaySelf()
         {
-            if (Started && m_Paused)
-            {
-                m_Paused = false;
-                m_StartedAt = Time.time - m_PlayedBeforePause;
-                return;
-            }
             if (isPlaying)
                 return;
             m_PlayingId = GetInstanceID();
-            m_Paused = false;
             m_StartedAt = Time.time;
         }
 
         private bool Started
         {
             get { return m_PlayingId != 0 && m_PlayingId == GetInstanceID(); }
-        }
-
-        private float PlayedTime()
-        {
-            return m_Paused ? m_PlayedBeforePause : Time.time - m_StartedAt;
         }
 
         private ParticleSystem[] Targets(bool withChildren)

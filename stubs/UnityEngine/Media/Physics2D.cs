@@ -17,11 +17,6 @@ namespace UnityEngine
             return Overlapping(point, 0f);
         }
 
-        public static Collider2D OverlapCircle(Vector2 point, float radius)
-        {
-            return First(OverlapCircleAll(point, radius));
-        }
-
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
             return Overlapping(point, radius);

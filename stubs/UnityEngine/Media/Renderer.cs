@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Renderer (materials, sorting and enabled state; nothing is drawn).
+// Stand-in for UnityEngine's Renderer (material and enabled state; nothing is drawn).
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -9,23 +9,10 @@ namespace UnityEngine
         [SerializeField]
         private Material m_Material;
 
-        [SerializeField]
-        private int m_SortingOrder;
-
-        [SerializeField]
-        private string m_SortingLayerName = "Default";
-
         public bool enabled
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        /// <summary>The material as assigned; edits to it reach every renderer that shares it.</summary>
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
         }
 
         /// <summary>
@@ -47,18 +34,6 @@ namespace UnityEngine
                 return m_Material;
             }
             set { m_Material = value; }
-        }
-
-        public int sortingOrder
-        {
-            get { return m_SortingOrder; }
-            set { m_SortingOrder = value; }
-        }
-
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value; }
         }
 
         // The material a renderer without one draws with.

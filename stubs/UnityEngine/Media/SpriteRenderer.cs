@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's SpriteRenderer (sprite, tint and flipX; nothing is drawn).
+// Stand-in for UnityEngine's SpriteRenderer (sprite and tint; nothing is drawn).
 namespace UnityEngine
 {
     public sealed class SpriteRenderer : Renderer
@@ -8,9 +8,6 @@ namespace UnityEngine
 
         [SerializeField]
         private Color m_Color = Color.white;
-
-        [SerializeField]
-        private bool m_FlipX;
 
         public Sprite sprite
         {
@@ -22,12 +19,6 @@ namespace UnityEngine
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public bool flipX
-        {
-            get { return m_FlipX; }
-            set { m_FlipX = value; }
         }
 
         internal override Material DefaultMaterial()

@@ -31,11 +31,6 @@ namespace UnityEngine
             get { return s_PointerPosition; }
         }
 
-        public static bool PointerPressed
-        {
-            get { return s_PointerPressed; }
-        }
-
         /// <summary>Moves the pointer; the move is processed in the next frame.</summary>
         public static void PointerMove(Vector2 screenPos)
         {

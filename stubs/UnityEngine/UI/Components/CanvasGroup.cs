@@ -1,13 +1,10 @@
-// Stand-in for UnityEngine's CanvasGroup (alpha, and whether the UI under it takes raycasts and interaction).
+// Stand-in for UnityEngine's CanvasGroup (whether the UI under it takes raycasts and interaction).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class CanvasGroup : Behaviour
     {
-        [SerializeField]
-        private float m_Alpha = 1f;
-
         [SerializeField]
         private bool m_Interactable = true;
 
@@ -16,12 +13,6 @@ namespace UnityEngine
 
         [SerializeField]
         private bool m_IgnoreParentGroups = false;
-
-        public float alpha
-        {
-            get { return m_Alpha; }
-            set { m_Alpha = Mathf.Clamp01(value); }
-        }
 
         public bool interactable
         {

@@ -3,34 +3,8 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
         [SerializeField]
         private Sprite m_Sprite;
-
-        [SerializeField]
-        private Type m_Type = Type.Simple;
-
-        [SerializeField]
-        private bool m_PreserveAspect;
-
-        [SerializeField]
-        private FillMethod m_FillMethod = FillMethod.Radial360;
 
         [SerializeField]
         private float m_FillAmount = 1f;
@@ -39,24 +13,6 @@ namespace UnityEngine.UI
         {
             get { return m_Sprite; }
             set { m_Sprite = value; }
-        }
-
-        public Type type
-        {
-            get { return m_Type; }
-            set { m_Type = value; }
-        }
-
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
-        }
-
-        public FillMethod fillMethod
-        {
-            get { return m_FillMethod; }
-            set { m_FillMethod = value; }
         }
 
         /// <summary>Clamped to 0..1, as in Unity.</summary>

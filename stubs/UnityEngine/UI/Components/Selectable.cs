@@ -5,19 +5,10 @@ namespace UnityEngine.UI
 {
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        [SerializeField]
-        private bool m_Interactable = true;
-
-        public bool interactable
-        {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        /// <summary>Interactable itself and not switched off by a CanvasGroup on it or a parent.</summary>
+        /// <summary>Not switched off by a CanvasGroup on it or a parent.</summary>
         public virtual bool IsInteractable()
         {
-            return m_Interactable && CanvasGroup.AllowsInteraction(transform);
+            return CanvasGroup.AllowsInteraction(transform);
         }
 
         // Unity moves the visual selection state here; headless there is nothing to show.

@@ -89,25 +89,6 @@ namespace UnityEngine.UI
             return Members().Where(t => t.isOn);
         }
 
-        public Toggle GetFirstActiveToggle()
-        {
-            return ActiveToggles().FirstOrDefault();
-        }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool oldAllowSwitchOff = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle toggle in Members())
-            {
-                if (sendCallback)
-                    toggle.isOn = false;
-                else
-                    toggle.SetIsOnWithoutNotify(false);
-            }
-            m_AllowSwitchOff = oldAllowSwitchOff;
-        }
-
         // The registered toggles still alive and still in this group, in registration order.
         private List<Toggle> Members()
         {

@@ -48,10 +48,5 @@ namespace UnityEngine.EventSystems
         {
             return HeadlessInputModule.IsPointerOverUI;
         }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return HeadlessInputModule.IsPointerOverUI;
-        }
     }
 }

@@ -7,9 +7,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
+            Left = 0
         }
 
         private GameObject m_PointerPress;
@@ -59,16 +57,6 @@ namespace UnityEngine.EventSystems
                 lastPress = m_PointerPress;
                 m_PointerPress = value;
             }
-        }
-
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.gameObject == null ? null : Camera.main; }
-        }
-
-        public Camera pressEventCamera
-        {
-            get { return pointerPressRaycast.gameObject == null ? null : Camera.main; }
         }
 
         public bool IsPointerMoving()

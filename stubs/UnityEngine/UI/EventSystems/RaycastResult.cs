@@ -24,18 +24,6 @@ namespace UnityEngine.EventSystems
             get { return m_GameObject != null; }
         }
 
-        public void Clear()
-        {
-            m_GameObject = null;
-            distance = 0f;
-            index = 0;
-            depth = 0;
-            sortingOrder = 0;
-            worldPosition = Vector3.zero;
-            worldNormal = Vector3.up;
-            screenPosition = Vector2.zero;
-        }
-
         public override string ToString()
         {
             if (!isValid)

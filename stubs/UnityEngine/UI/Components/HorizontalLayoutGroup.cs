@@ -1,7 +1,0 @@
-// Stand-in for UnityEngine.UI's HorizontalLayoutGroup (no layout maths).
-namespace UnityEngine.UI
-{
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-}
