@@ -7,40 +7,32 @@ using Xunit;
 
 public class Level1Tests
 {
-    static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            HostCommands.Run(line);
-        }
-    }
-
     [Fact]
     public void PlaysFromTheMapToTheSlimePopup()
     {
         World.Start();
         World.Load("MapPage", 6f);
-        Play("tap Level1Btn", "wait 5");
+        World.Play("tap Level1Btn", "wait 5");
         Assert.True(World.Printed("[scene] Level1"));
-        Play("tap 2GlitterTool", "wait 1", "tap NextBtn", "wait 2");
+        World.Play("tap 2GlitterTool", "wait 1", "tap NextBtn", "wait 2");
         Assert.NotNull(World.Active("HandUITip"));
-        Play("drag 2GlitterTool BlenderTarget", "wait 7");
+        World.Play("drag 2GlitterTool BlenderTarget", "wait 7");
         Assert.Equal(1, RoleManager.Instance.currentShapeIndex);
         Assert.Equal(Color.white, World.Active("bowl_glitter_2").GetComponent<SpriteRenderer>().color);
 
         var scissor = World.Active("ScissorTool").transform.position;
-        Play("drag PowderTool SodaTarget", "drag ScissorTool bg", "wait 1");
+        World.Play("drag PowderTool SodaTarget", "drag ScissorTool bg", "wait 1");
         Assert.Equal(scissor, World.Active("ScissorTool").transform.position);
         Assert.False(World.Printed("[sound] scissors") || World.Printed("[sound] add_powder"));
-        Play("drag ScissorTool PowderCornerTarget", "wait 3");
+        World.Play("drag ScissorTool PowderCornerTarget", "wait 3");
         Assert.Null(World.Active("Corner"));
-        Play("drag PowderTool SodaTarget", "wait 9", "drag WaterTool WaterTarget", "wait 9", "drag BlenderTool BlenderTarget 4", "wait 1");
+        World.Play("drag PowderTool SodaTarget", "wait 9", "drag WaterTool WaterTarget", "wait 9", "drag BlenderTool BlenderTarget 4", "wait 1");
         var bowl = World.Active("bowl").GetComponent<Armature>();
         Assert.Equal(0, bowl.GetSlot("step1_glitter2").displayIndex);
         Assert.Equal(0f, bowl.GetSlot("bowl_glitter_2").color.a);
         Assert.False(HostCommands.Drag("EyeWaterTool", "ContactTarget"));
 
-        Play("drag BlenderTool BlenderTarget 7", "wait 2", "drag EyeWaterTool ContactTarget", "wait 9", "drag BlenderTool BlenderTarget 11", "wait 2");
+        World.Play("drag BlenderTool BlenderTarget 7", "wait 2", "drag EyeWaterTool ContactTarget", "wait 9", "drag BlenderTool BlenderTarget 11", "wait 2");
         Assert.Equal(-1, bowl.GetSlot("step1_glitter2").displayIndex);
         Assert.Equal(2, bowl.GetSlot("step2_glitter2").displayIndex);
         foreach (string sound in new[] { "squeecolor", "Vo/5", "Vo/6", "add_powder", "pour_soap", "Vo/9", "add_color" })

@@ -7,19 +7,6 @@ using Xunit;
 
 public class Level2Tests
 {
-    static void Play(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            HostCommands.Run(line);
-        }
-    }
-
-    static int Count(string line)
-    {
-        return World.Lines.Count(printed => printed == line);
-    }
-
     [Fact]
     public void PlaysFromTheGlueToTheSlimePopup()
     {
@@ -30,11 +17,11 @@ public class Level2Tests
         Assert.True(World.Printed("[sound] Vo/6"));
         Assert.False(HostCommands.Drag("ShaveFoamTool", "CreamTarget"));
         var glue = World.Active("GlueTool").transform.position;
-        Play("drag GlueTool bg", "wait 1");
+        World.Play("drag GlueTool bg", "wait 1");
         Assert.Equal(glue, World.Active("GlueTool").transform.position);
         Assert.False(World.Printed("add_glue"));
 
-        Play("drag GlueTool GlueTarget", "wait 8", "drag ShaveFoamTool CreamTarget", "wait 8", "tap StartMachineBtn",
+        World.Play("drag GlueTool GlueTarget", "wait 8", "drag ShaveFoamTool CreamTarget", "wait 8", "tap StartMachineBtn",
             "tap CloseMachineBtn", "wait 2", "tap StartMachineBtn", "wait 5", "drag 1ColorTool ColorTarget",
             "tap 2ColorTool", "wait 1", "tap 3ColorTool", "wait 1", "tap NextBtn", "wait 2", "drag 3ColorTool ColorTarget",
             "wait 9", "tap StartMachineBtn", "wait 5", "drag EyeWaterTool EyeWaterTarget", "wait 8", "drag OilTool OilTarget",
@@ -48,14 +35,14 @@ public class Level2Tests
         Assert.Null(World.Active("BowlPourTool"));
         Assert.False(HostCommands.Tap("1ColorTool"));
 
-        Play("drag StirSpoonTool SpoonTarget 5", "wait 3", "drag BowlPourTool MixLastTarget", "wait 7", "tap StartMachineBtn", "wait 4");
+        World.Play("drag StirSpoonTool SpoonTarget 5", "wait 3", "drag BowlPourTool MixLastTarget", "wait 7", "tap StartMachineBtn", "wait 4");
         foreach (string sound in new[] { "add_glue", "add_cream", "machine", "Vo/10", "Vo/7_1", "Vo/5", "add_powder", "pour_soap", "Vo/9", "stir", "pour_paste" })
         {
             Assert.True(World.Printed("[sound] " + sound), sound);
         }
-        Assert.Equal(3, Count("[sound] machine_work"));
-        Assert.Equal(3, Count("[sound] add_color"));
-        Assert.Equal(3, Count("[sound] scissors"));
+        Assert.Equal(3, World.Count("[sound] machine_work"));
+        Assert.Equal(3, World.Count("[sound] add_color"));
+        Assert.Equal(3, World.Count("[sound] scissors"));
         var machine = World.Active("Machine").GetComponent<Armature>();
         Assert.Equal("5_mix3", machine.currentAnimation);
         Assert.All(machine.slots.Where(slot => slot.name.Contains("colors")), slot => Assert.Equal(2, slot.displayIndex));

@@ -40,6 +40,25 @@ public static class World
         Headless.Wait(seconds);
     }
 
+    /// <summary>
+    /// Runs host command lines, as a player types them.
+    /// </summary>
+    public static void Play(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            HostCommands.Run(line);
+        }
+    }
+
+    /// <summary>
+    /// How many times exactly this line was printed.
+    /// </summary>
+    public static int Count(string line)
+    {
+        return Lines.Count(printed => printed == line);
+    }
+
     public static bool Printed(string text)
     {
         return Lines.Any(line => line.Contains(text));
