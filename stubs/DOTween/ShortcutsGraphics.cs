@@ -20,25 +20,23 @@ namespace DG.Tweening
         /// <summary>Tweens the alpha of an Image's (any Graphic's) color.</summary>
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return Tweener.Create(target, duration, () => target.color.a,
-                a =>
-                {
-                    Color c = target.color;
-                    c.a = a;
-                    target.color = c;
-                },
-                (start, relative) => relative ? start + endValue : endValue, (a, b, p) => a + (b - a) * p);
+            return AlphaTween(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         /// <summary>Tweens the alpha of a SpriteRenderer's color.</summary>
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return Tweener.Create(target, duration, () => target.color.a,
+            return AlphaTween(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        static Tweener AlphaTween(object target, Func<Color> getColor, Action<Color> setColor, float endValue, float duration)
+        {
+            return Tweener.Create(target, duration, () => getColor().a,
                 a =>
                 {
-                    Color c = target.color;
+                    Color c = getColor();
                     c.a = a;
-                    target.color = c;
+                    setColor(c);
                 },
                 (start, relative) => relative ? start + endValue : endValue, (a, b, p) => a + (b - a) * p);
         }
