@@ -31,16 +31,16 @@ public static class LevelKit
     }
 
     /// <summary>
-    /// The "Canvas" with the level's UI controller, the top buttons (the store button opens the
-    /// shop), Prev/Next, the hand tips, the left first and second bars and the particles.
+    /// The "Canvas" with the level's UI controller, the top buttons, Prev/Next, the hand tips, the
+    /// left first and second bars and the particles.
     /// </summary>
     public static RectTransform Canvas<TUI>() where TUI : BaseGameUIController
     {
         var canvas = Builder.Canvas();
         // The top buttons hang from the top edge: ShowUI drops them to 70 px below it.
         var top = Builder.Rect("Top_Anchor", canvas, 0, 360, 0, 0);
-        Builder.Button("StoreBtn", top, -500, 70, () => BasePopUp.Show<IapPopUp>("IapPopUp"));
-        Builder.Image("HomeBtn", top, -380, 70);
+        Builder.Add<UITouchScale>(Builder.Image("StoreBtn", top, -500, 70));
+        Builder.Add<UITouchScale>(Builder.Image("HomeBtn", top, -380, 70));
         Builder.Image("MoreBtnInGame", top, 500, 70);
         Builder.Add<UITouchScale>(Builder.Image("PrevBtn", canvas, -540, -280));
         Builder.Add<UITouchScale>(Builder.Image("NextBtn", canvas, 540, -280));

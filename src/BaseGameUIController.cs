@@ -57,6 +57,8 @@ public class BaseGameUIController : MonoBehaviour
         btnStore = SetupReference("StoreBtn");
         btnMoregame = SetupReference("MoreBtnInGame");
         btnHome = SetupReference("HomeBtn");
+        btnHome.GetComponent<UITouchScale>().onTouchClick.AddListener(OnHomeClick);
+        btnStore.GetComponent<UITouchScale>().onTouchClick.AddListener(OnStoreClick);
         handTip = transform.Find("HandUITip").GetComponent<RectTransform>();
         handClickTip = transform.Find("HandClickTip").GetComponent<RectTransform>();
 
@@ -143,6 +145,24 @@ public class BaseGameUIController : MonoBehaviour
 
     void Start()
     {
+    }
+
+    /// <summary>
+    /// Home goes back to the map behind the loading screen.
+    /// </summary>
+    void OnHomeClick()
+    {
+        AudioManager.Instance.PlaySoundEffect("UI/button_common", 1);
+        Loading.Create("MapPage", 0.5f);
+    }
+
+    /// <summary>
+    /// Store opens the shop.
+    /// </summary>
+    void OnStoreClick()
+    {
+        AudioManager.Instance.PlaySoundEffect("UI/button_common", 1);
+        BasePopUp.Show<IapPopUp>("IapPopUp");
     }
 
     IEnumerator SetupToolsAndSecondIcons()

@@ -1,5 +1,6 @@
 // The map job through the host's builders: the intro ends with the level buttons shown, and a level
-// button loads its level behind the loading screen, with the interstitial ad asked for.
+// button loads its level behind the loading screen, with the interstitial ad asked for; a level's Store
+// opens the shop and its Home goes back to the map.
 using UnityEngine;
 using Xunit;
 
@@ -50,5 +51,18 @@ public class MapTests
         HostCommands.Tap("Level2Btn");
         Headless.Wait(3f);
         Assert.False(World.Printed("[sound] Vo/8_1"));
+    }
+
+    [Fact]
+    public void ALevelsStoreOpensTheShopAndHomeGoesBackToTheMap()
+    {
+        World.Start();
+        World.Load("Level2", 4f);
+        World.Play("tap StoreBtn", "wait 1", "tap AllContentBtn", "wait 1", "tap CloseBtn", "wait 1");
+        Assert.True(World.Printed("[iap] purchase all_content: not paid"));
+        Assert.Null(World.Active("IapPopUp(Clone)"));
+        World.Play("tap HomeBtn", "wait 2");
+        Assert.True(World.Printed("[scene] MapPage"));
+        Assert.Empty(Headless.Errors);
     }
 }
