@@ -1,7 +1,7 @@
 /// <summary>
 /// 涂鸦清除工具
-/// The counterpart of ScribbleTool: every check point starts dirty, and drawing (the painter
-/// canvases set to erase) cleans the points it passes over.
+/// The counterpart of ScribbleTool and the same in code: it draws on the painter canvases, and the
+/// check points it passes over count as cleaned.
 /// </summary>
 public class ScribbleCleanTool : ScribbleCheckTool
 {

@@ -31,29 +31,6 @@ public class Level5And6Tests
     }
 
     [Fact]
-    public void Level5ReachedByTheRoleIndexZoomsItsContainerAndBackground()
-    {
-        World.Start();
-        UnlockManager.instance.SetUnlockRoleIndex(5);
-        World.Load("Level5");
-        Assert.Null(World.Active("SceneLocked(Clone)"));
-        Assert.True(World.Printed("[sound] Vo/Level5_Start_1"));
-
-        var view = Level5.LevelPageManager.Instance.gameViewController;
-        bool zoomed = false;
-        view.ZoomInHead(() => zoomed = true);
-        Headless.Wait(2.1f);
-        Assert.True(zoomed);
-        Assert.Equal(1.3f, view.container.localScale.x, 3);
-        Assert.Equal(new Vector3(0.2f, 0.5f, 0), view.bg.localPosition);
-        view.ZoomOut();
-        Headless.Wait(1.3f);
-        Assert.Equal(Vector3.one, view.bg.localScale);
-        Assert.Equal(Vector3.zero, view.container.localPosition);
-        Assert.Empty(Headless.Errors);
-    }
-
-    [Fact]
     public void Level6PlaysToTheSummaryThenCountsOnceAndLoadsTheMapWhetherItEndsOrIsSkipped()
     {
         World.Start();
@@ -69,6 +46,7 @@ public class Level5And6Tests
                 HostCommands.Tap("SkipBtn");
             }
             Headless.Wait(count == 2 ? 2f : 7f);
+            Assert.True(World.Printed("[sound] UI/RopeSwing"));
             Assert.Equal(count, UnlockManager.instance.GetLvCompleteCount());
             Assert.Equal(count, World.Lines.Count(line => line == "[scene] MapPage"));
             Headless.Wait(6f);

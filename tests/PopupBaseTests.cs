@@ -13,6 +13,7 @@ public class PopupBaseTests
         World.Load("Level5");
         var popup = BasePopUp.Show<ChooseColorPopupConrtoller>("ChooseColorPopup");
         var order = new List<string>();
+        popup.OnColorClick += index => order.Add("click " + index);
         popup.OnColorConfirm += index => order.Add("confirm " + index);
         popup.onCloseEvent.AddListener(() => order.Add("closed"));
         Messenger.DispatchEvent("event_unlock_level");
@@ -30,7 +31,7 @@ public class PopupBaseTests
         HostCommands.Tap("Color0");
         HostCommands.Tap("Color1");
         Headless.Wait(0.5f);
-        Assert.Equal(new[] { "confirm 0", "closed" }, order);
+        Assert.Equal(new[] { "click 0", "confirm 0", "closed" }, order);
         Assert.Null(World.Active("ChooseColorPopup(Clone)"));
         Assert.Null(World.Active("BlockLayer2"));
         Assert.Empty(Headless.Errors);

@@ -1,5 +1,5 @@
-// The popups a caller opens: the shop (unpaid, owned, reward video), the colour chooser, the puzzle,
-// the end popup, the tip alert and the loading mask.
+// The popups a caller opens: the shop (unpaid, owned, reward video), the puzzle, the end popup, the
+// tip alert and the loading mask (the colour chooser: PopupBaseTests).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -145,25 +145,6 @@ public class PopupTests
         Assert.Empty(Headless.Errors);
     }
 
-    [Fact]
-    public void ColourChooserReportsThePickAndConfirmsItOnClose()
-    {
-        World.Start();
-        World.Load("Level2", 6f);
-        string said = "";
-        var chooser = BasePopUp.Show<ChooseColorPopupConrtoller>("ChooseColorPopup");
-        chooser.OnColorClick += index => said += "click " + index + " ";
-        chooser.OnColorConfirm += index => said += "confirm " + index;
-        Headless.Wait(0.5f);
-        HostCommands.Tap("Color1");
-        Assert.Equal("click 1 ", said);
-        Headless.Wait(0.5f);
-        Assert.Equal("click 1 confirm 1", said);
-        Assert.Null(World.Active("ChooseColorPopup(Clone)"));
-        Assert.Null(World.Active("BlockLayer2"));
-        Assert.Empty(Headless.Errors);
-    }
-
     class PuzzleDoneReceiver : MonoBehaviour
     {
         public int done;
@@ -206,6 +187,7 @@ public class PopupTests
         end.OnFinished += () => finished = true;
         Headless.Step();
         Assert.Equal("2work", end.mainArmature.currentAnimation);
+        HostCommands.Tap("Next");
         Headless.Wait(4f);
         Assert.True(World.Printed("[sound] Vo/end_1"));
         Assert.Equal("See you soon!", end.textGroup.Count == 0 ? World.Active("Text1").GetComponent<Text>().text : "");

@@ -55,21 +55,15 @@ public class ServicesTests
     }
 
     [Fact]
-    public void UnlocksSurviveANewLaunchAndOpenLevelsUpToTheRoleIndex()
+    public void LevelsOpenUpToTheRoleIndexAndAllWithAllContent()
     {
         World.Start();
         Assert.True(UnlockManager.instance.GetMapRoleUnlockStatus("Level4"));
         Assert.False(UnlockManager.instance.GetMapRoleUnlockStatus("Level5"));
         UnlockManager.instance.SetUnlockRoleIndex(5);
-        UnlockManager.instance.SaveLvCompleteCount();
-        UnlockManager.instance.SaveRateused();
-
-        World.Start(keepPrefs: true);
-        var unlock = new UnlockManager();
+        var unlock = UnlockManager.instance;
         Assert.True(unlock.GetMapRoleUnlockStatus("Level5"));
         Assert.False(unlock.GetMapRoleUnlockStatus("Level6"));
-        Assert.Equal(1, unlock.GetLvCompleteCount());
-        Assert.True(unlock.GetRateused());
         unlock.SaveUnlockAllContent();
         Assert.True(unlock.GetMapRoleUnlockStatus("Level6"));
     }

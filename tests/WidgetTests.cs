@@ -107,7 +107,7 @@ public class WidgetTests
         Assert.Equal(new[] { "down PadB" }.Concat(Enumerable.Repeat("hold PadB", 5)).Concat(new[] { "up PadB", "click PadB" }), said);
 
         HostCommands.Drag("Circle", "PadA");
-        Assert.True(World.Printed("(0.0, 0.0)"));
+        Assert.Equal(1, World.Count("(0.0, 0.0)"));
         Assert.Empty(Headless.Errors);
     }
 

@@ -7,16 +7,16 @@ namespace Bone2D
 {
     /// <summary>
     /// Slots are the children of the child named "slots". A clip played by PlayAnimation runs on
-    /// the armature's Animator and ends after its length (clipLengths, else 1 s) of Time.deltaTime
+    /// the armature's Animator and ends after its length (SetClipLength, else 1 s) of Time.deltaTime
     /// × animator.speed, so speed 0 holds it.
     /// </summary>
     public class Armature : MonoBehaviour
     {
         const float DefaultClipLength = 1f;
 
-        /// <summary>Clip lengths a scene sets: clipLengths[i] seconds for clipNames[i].</summary>
-        public List<string> clipNames = new List<string>();
-        public List<float> clipLengths = new List<float>();
+        /// <summary>Clip lengths a scene sets: m_ClipLengths[i] seconds for m_ClipNames[i].</summary>
+        [SerializeField] List<string> m_ClipNames = new List<string>();
+        [SerializeField] List<float> m_ClipLengths = new List<float>();
         public TextureFrames textureFrames = new TextureFrames();
         [SerializeField] Color m_Color = Color.white;
 
@@ -105,18 +105,14 @@ namespace Bone2D
         /// <summary>For scene builders: how long the named clip lasts.</summary>
         public void SetClipLength(string clipName, float seconds)
         {
-            int index = clipNames.IndexOf(clipName);
+            int index = m_ClipNames.IndexOf(clipName);
             if (index < 0)
             {
-                clipNames.Add(clipName);
-                clipLengths.Add(seconds);
+                m_ClipNames.Add(clipName);
+                m_ClipLengths.Add(seconds);
                 return;
             }
-            while (clipLengths.Count <= index)
-            {
-                clipLengths.Add(DefaultClipLength);
-            }
-            clipLengths[index] = seconds;
+            m_ClipLengths[index] = seconds;
         }
 
         /// <summary>Plays the clip, replacing the one playing (whose callback is dropped); onComplete runs when it ends.</summary>
@@ -195,8 +191,8 @@ namespace Bone2D
 
         float LengthOf(string animName)
         {
-            int index = clipNames.IndexOf(animName);
-            return index >= 0 && index < clipLengths.Count ? clipLengths[index] : DefaultClipLength;
+            int index = m_ClipNames.IndexOf(animName);
+            return index >= 0 ? m_ClipLengths[index] : DefaultClipLength;
         }
 
         void Update()

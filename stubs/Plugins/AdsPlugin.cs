@@ -10,11 +10,6 @@ using UnityEngine;
 public class AdsPlugin
 {
     /// <summary>
-    /// Placement id of the interstitial shown while a scene loads.
-    /// </summary>
-    public const int InterstitialId = 2722;
-
-    /// <summary>
     /// Test-only switch: when true, a reward video reports completed = true. False by default and
     /// after Headless.Reset, so no run earns a reward by itself.
     /// </summary>
@@ -26,15 +21,10 @@ public class AdsPlugin
     }
 
     /// <summary>
-    /// Shows the ad with this placement id. Unknown ids show nothing.
+    /// Shows the interstitial ad with this placement id.
     /// </summary>
     public void ShowAd(int id)
     {
-        if (id != InterstitialId)
-        {
-            Debug.LogWarning("[ad] unknown ad id " + id);
-            return;
-        }
         Debug.Log("[ad] " + AdType.Interstitial + " " + id);
         PluginManager.Instance.NotifyAdShow(AdType.Interstitial);
         PluginManager.Instance.NotifyAdRemove(AdType.Interstitial);

@@ -6,8 +6,7 @@ namespace Spine
         /// <summary>A new entry for the track's animation.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
-            return entry;
+            return new TrackEntry();
         }
     }
 }

@@ -55,10 +55,4 @@ namespace UnityEngine
         public Type m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
     }
-
-    /// <summary>AddComponent refuses a second component of this type on one GameObject.</summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
 }

@@ -125,11 +125,6 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: a GameObject has one Transform already (" + name + ")");
                 return null;
             }
-            if (componentType.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(componentType) != null)
-            {
-                Debug.LogError("AddComponent: " + componentType.Name + " cannot be added twice to " + name);
-                return null;
-            }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);

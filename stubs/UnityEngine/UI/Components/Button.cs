@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Button (a left click invokes onClick when active and interactable).
+// Stand-in for UnityEngine.UI's Button (a left click invokes onClick when active).
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -30,7 +30,7 @@ namespace UnityEngine.UI
 
         private void Press()
         {
-            if (!IsActive() || !IsInteractable())
+            if (!IsActive())
                 return;
             m_OnClick.Invoke();
         }

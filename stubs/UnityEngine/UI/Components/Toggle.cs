@@ -85,7 +85,7 @@ namespace UnityEngine.UI
 
         private void InternalToggle()
         {
-            if (!IsActive() || !IsInteractable())
+            if (!IsActive())
                 return;
             isOn = !isOn;
         }

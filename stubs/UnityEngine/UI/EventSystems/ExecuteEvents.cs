@@ -8,18 +8,12 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler =
-            (h, e) => h.OnPointerEnter(ValidateEventData<PointerEventData>(e));
-        public static readonly EventFunction<IPointerExitHandler> pointerExitHandler =
-            (h, e) => h.OnPointerExit(ValidateEventData<PointerEventData>(e));
         public static readonly EventFunction<IPointerDownHandler> pointerDownHandler =
             (h, e) => h.OnPointerDown(ValidateEventData<PointerEventData>(e));
         public static readonly EventFunction<IPointerUpHandler> pointerUpHandler =
             (h, e) => h.OnPointerUp(ValidateEventData<PointerEventData>(e));
         public static readonly EventFunction<IPointerClickHandler> pointerClickHandler =
             (h, e) => h.OnPointerClick(ValidateEventData<PointerEventData>(e));
-        public static readonly EventFunction<IInitializePotentialDragHandler> initializePotentialDrag =
-            (h, e) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(e));
         public static readonly EventFunction<IBeginDragHandler> beginDragHandler =
             (h, e) => h.OnBeginDrag(ValidateEventData<PointerEventData>(e));
         public static readonly EventFunction<IDragHandler> dragHandler =

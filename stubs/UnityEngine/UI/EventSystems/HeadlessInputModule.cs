@@ -37,7 +37,7 @@ namespace UnityEngine.EventSystems
 
         /// <summary>
         /// One pointer change, handled as Unity's input module handles a frame: raycast, press or release,
-        /// enter/exit, then drag.
+        /// then drag.
         /// </summary>
         internal static void Process(Change change, Vector2 position)
         {
@@ -64,7 +64,6 @@ namespace UnityEngine.EventSystems
                 s_Pressed = false;
                 Release(data, currentOverGo);
             }
-            HandlePointerExitAndEnter(data, currentOverGo);
             Drag(data);
         }
 
@@ -92,8 +91,6 @@ namespace UnityEngine.EventSystems
             data.clickTime = time;
 
             data.pointerDrag = GetDragHandler(currentOverGo);
-            if (data.pointerDrag != null)
-                ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.initializePotentialDrag);
         }
 
         private static void Release(PointerEventData data, GameObject currentOverGo)
@@ -152,57 +149,6 @@ namespace UnityEngine.EventSystems
             {
                 if (ExecuteEvents.CanHandleEvent<IDragHandler>(t.gameObject) || ExecuteEvents.CanHandleEvent<IBeginDragHandler>(t.gameObject))
                     return t.gameObject;
-            }
-            return null;
-        }
-
-        // Exit to the objects no longer under the pointer and enter to the new ones, up to their common parent.
-        private static void HandlePointerExitAndEnter(PointerEventData data, GameObject newEnterTarget)
-        {
-            if (newEnterTarget == null || data.pointerEnter == null)
-            {
-                foreach (GameObject hovered in data.hovered.ToArray())
-                    ExecuteEvents.Execute(hovered, data, ExecuteEvents.pointerExitHandler);
-                data.hovered.Clear();
-                if (newEnterTarget == null)
-                {
-                    data.pointerEnter = null;
-                    return;
-                }
-            }
-            if (data.pointerEnter == newEnterTarget)
-                return;
-
-            GameObject commonRoot = FindCommonRoot(data.pointerEnter, newEnterTarget);
-            if (data.pointerEnter != null)
-            {
-                for (Transform t = data.pointerEnter.transform; t != null; t = t.parent)
-                {
-                    if (commonRoot != null && commonRoot.transform == t)
-                        break;
-                    ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
-                    data.hovered.Remove(t.gameObject);
-                }
-            }
-            data.pointerEnter = newEnterTarget;
-            for (Transform t = newEnterTarget.transform; t != null && t.gameObject != commonRoot; t = t.parent)
-            {
-                ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
-                data.hovered.Add(t.gameObject);
-            }
-        }
-
-        private static GameObject FindCommonRoot(GameObject g1, GameObject g2)
-        {
-            if (g1 == null || g2 == null)
-                return null;
-            for (Transform t1 = g1.transform; t1 != null; t1 = t1.parent)
-            {
-                for (Transform t2 = g2.transform; t2 != null; t2 = t2.parent)
-                {
-                    if (t1 == t2)
-                        return t1.gameObject;
-                }
             }
             return null;
         }

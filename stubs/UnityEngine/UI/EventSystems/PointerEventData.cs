@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.EventSystems' PointerEventData (the one pointer's state, reused across events).
-using System.Collections.Generic;
-
 namespace UnityEngine.EventSystems
 {
     public class PointerEventData : BaseEventData
@@ -12,13 +10,11 @@ namespace UnityEngine.EventSystems
 
         private GameObject m_PointerPress;
 
-        public GameObject pointerEnter { get; set; }
         public GameObject lastPress { get; private set; }
         public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick { get; set; }
         public int pointerId { get; set; }
         public Vector2 position { get; set; }
@@ -67,7 +63,7 @@ namespace UnityEngine.EventSystems
         public override string ToString()
         {
             return "Position: " + position + "\ndelta: " + delta + "\neligibleForClick: " + eligibleForClick
-                + "\npointerEnter: " + pointerEnter + "\npointerPress: " + pointerPress
+                + "\npointerPress: " + pointerPress
                 + "\npointerDrag: " + pointerDrag + "\ndragging: " + dragging;
         }
     }

@@ -6,9 +6,9 @@ namespace UnityEngine.EventSystems
     internal static class PointerRaycaster
     {
         /// <summary>
-        /// What the pointer at screenPosition is over: the topmost UI Graphic (active, enabled, raycastTarget, not under
-        /// a CanvasGroup that stops raycasts; the higher canvas sortingOrder, then the later in hierarchy order, is on
-        /// top); else the 2D collider nearest the camera. An empty result when there is neither.
+        /// What the pointer at screenPosition is over: the topmost UI Graphic (active, enabled, raycastTarget; the higher
+        /// canvas sortingOrder, then the later in hierarchy order, is on top); else the 2D collider nearest the camera.
+        /// An empty result when there is neither.
         /// </summary>
         public static RaycastResult Raycast(Vector2 screenPosition, out bool isUI)
         {
@@ -36,8 +36,6 @@ namespace UnityEngine.EventSystems
                 Vector3 worldPoint;
                 float distance;
                 if (!Contains(camera, rectTransform, screenPosition, out worldPoint, out distance))
-                    continue;
-                if (!CanvasGroup.AllowsRaycasts(go.transform))
                     continue;
                 int order = CanvasSortingOrder(go.transform);
                 if (order < bestOrder)
@@ -69,7 +67,7 @@ namespace UnityEngine.EventSystems
         }
 
         // Whether the screen point falls in the rect (sizeDelta around the pivot, turned and scaled with the
-        // transform), taking the point to the rect's own plane through the camera.
+        // transform), taking the point to the rect's own plane through the camera. A rect scaled to zero is hit nowhere.
         private static bool Contains(Camera camera, RectTransform rectTransform, Vector2 screenPosition,
             out Vector3 worldPoint, out float distance)
         {
@@ -77,6 +75,9 @@ namespace UnityEngine.EventSystems
             worldPoint = camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, distance));
             Vector3 local = rectTransform.InverseTransformPoint(worldPoint);
             Rect rect = rectTransform.rect;
+            Vector3 scale = rectTransform.lossyScale;
+            if (scale.x == 0f || scale.y == 0f)
+                return false;
             return local.x >= rect.xMin && local.x <= rect.xMax && local.y >= rect.yMin && local.y <= rect.yMax;
         }
 
