@@ -1,6 +1,6 @@
 // Shared pieces of the level scenes: the page object, the "GameView", and the in-game canvas with
 // the buttons, bars, hand tips and particles that BaseGameUIController and GamePageManager find by
-// name, plus drag tools, collider targets and icon groups.
+// name, plus stories, drag tools, collider targets and icon groups.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -87,6 +87,18 @@ public static class LevelKit
             Builder.Add<UIToolCompleteCheck>(image);
         }
         return drag;
+    }
+
+    /// <summary>
+    /// A story named after its class under the parent, with the "Slime" role its timeline drives (an
+    /// armature, or a Spine skeleton when asked) at a local position; a tap on the role skips a line.
+    /// </summary>
+    public static TStory Story<TStory>(Transform parent, float x, float y, bool spine = false) where TStory : LevelStoryBase
+    {
+        var story = Builder.Add<TStory>(Builder.Node(typeof(TStory).Name, parent));
+        Component role = spine ? Builder.Add<Spine.Unity.SkeletonAnimation>(Builder.Node("Slime", story.transform, x, y)) : Builder.Armature("Slime", story.transform, x, y, "body");
+        Builder.Add<SpriteTouch>(Builder.Circle(role, 0.5f));
+        return story;
     }
 
     /// <summary>

@@ -133,6 +133,16 @@ public abstract class BaseGameViewController : BaseView {
         }));
     }
 
+    /// <summary>
+    /// Plays a level story and calls back when it ends, like Level5's ShowStory.
+    /// </summary>
+    public void ShowStory(LevelStoryBase story, System.Action callBack) {
+        StartCoroutine(DelayCallBack(0.1f, () => {
+            story.StartStory();
+            story.OnStoryEnd += callBack;
+        }));
+    }
+
     protected virtual void OnGameDone() {
         GamePageManager.gamePageInstance.SetLevelComplete();
     }

@@ -1,6 +1,7 @@
-// Level 1 through the host's builders, reached from the map: a player picks a glitter and plays on to
-// the slime-interaction popup; tools not yet offered refuse, a tool dropped away goes back, and a stir
-// left halfway keeps its progress.
+// Level 1 through the host's builders, reached from the map: after the start story a player picks a
+// glitter and plays on to the finish story and the slime-interaction popup; tools not yet offered refuse,
+// a tool dropped away goes back, a stir left halfway keeps its progress, and a tap on the story's role
+// skips a line.
 using Bone2D;
 using UnityEngine;
 using Xunit;
@@ -12,7 +13,7 @@ public class Level1Tests
     {
         World.Start();
         World.Load("MapPage", 6f);
-        World.Play("tap Level1Btn", "wait 5");
+        World.Play("tap Level1Btn", "wait 11.5");
         Assert.True(World.Printed("[scene] Level1"));
         World.Play("tap 2GlitterTool", "wait 1", "tap NextBtn", "wait 2");
         Assert.NotNull(World.Active("HandUITip"));
@@ -32,14 +33,28 @@ public class Level1Tests
         Assert.Equal(0f, bowl.GetSlot("bowl_glitter_2").color.a);
         Assert.False(HostCommands.Drag("EyeWaterTool", "ContactTarget"));
 
-        World.Play("drag BlenderTool BlenderTarget 7", "wait 2", "drag EyeWaterTool ContactTarget", "wait 9", "drag BlenderTool BlenderTarget 11", "wait 2");
+        World.Play("drag BlenderTool BlenderTarget 7", "wait 2", "drag EyeWaterTool ContactTarget", "wait 9", "drag BlenderTool BlenderTarget 11", "wait 6");
         Assert.Equal(-1, bowl.GetSlot("step1_glitter2").displayIndex);
         Assert.Equal(2, bowl.GetSlot("step2_glitter2").displayIndex);
-        foreach (string sound in new[] { "squeecolor", "Vo/5", "Vo/6", "add_powder", "pour_soap", "Vo/9", "add_color" })
+        foreach (string sound in new[] { "squeecolor", "Vo/5", "Vo/6", "add_powder", "pour_soap", "Vo/9", "add_color", "Vo/Level1_Finish_2" })
         {
             Assert.True(World.Printed("[sound] " + sound), sound);
         }
         Assert.NotNull(World.Active("SlimeInteractionChoosePopup(Clone)"));
         Assert.Empty(Headless.Errors);
+    }
+
+    [Fact]
+    public void TheStartStoryPlaysItsVoicesBeforeTheFirstToolAndATapOnItsRoleSkipsALine()
+    {
+        World.Start();
+        World.Load("Level1");
+        Assert.True(World.Printed("[sound] Vo/Level1_Start_1"));
+        World.Play("tap Slime");
+        Assert.True(World.Printed("[sound] Vo/Level1_Start_2"));
+        Assert.False(HostCommands.Tap("2GlitterTool"));
+        World.Play("wait 5");
+        Assert.True(World.Printed("[sound] Vo/Level1_Start_3"));
+        Assert.True(HostCommands.Tap("2GlitterTool"));
     }
 }

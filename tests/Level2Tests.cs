@@ -13,7 +13,7 @@ public class Level2Tests
         World.Start();
         World.Load("MapPage", 0.5f);
         HostCommands.Load("Level2");
-        Headless.Wait(3f);
+        Headless.Wait(9.5f);
         Assert.True(World.Printed("[sound] Vo/6"));
         Assert.False(HostCommands.Drag("ShaveFoamTool", "CreamTarget"));
         var glue = World.Active("GlueTool").transform.position;
@@ -35,8 +35,8 @@ public class Level2Tests
         Assert.Null(World.Active("BowlPourTool"));
         Assert.False(HostCommands.Tap("1ColorTool"));
 
-        World.Play("drag StirSpoonTool SpoonTarget 5", "wait 3", "drag BowlPourTool MixLastTarget", "wait 7", "tap StartMachineBtn", "wait 4");
-        foreach (string sound in new[] { "add_glue", "add_cream", "machine", "Vo/10", "Vo/7_1", "Vo/5", "add_powder", "pour_soap", "Vo/9", "stir", "pour_paste" })
+        World.Play("drag StirSpoonTool SpoonTarget 5", "wait 3", "drag BowlPourTool MixLastTarget", "wait 7", "tap StartMachineBtn", "wait 10.5");
+        foreach (string sound in new[] { "add_glue", "add_cream", "machine", "Vo/10", "Vo/7_1", "Vo/5", "add_powder", "pour_soap", "Vo/9", "stir", "pour_paste", "Vo/Level2_Finish_3" })
         {
             Assert.True(World.Printed("[sound] " + sound), sound);
         }

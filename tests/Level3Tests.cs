@@ -14,7 +14,7 @@ public class Level3Tests
         World.Start();
         World.Load("MapPage", 6f);
         Assert.True(HostCommands.Tap("Level3Btn"));
-        Headless.Wait(5f);
+        Headless.Wait(11.5f);
         Assert.True(World.Printed("[sound] Vo/5"));
         Assert.False(HostCommands.Drag("GlueTool", "GlueTarget"));
         var scissors = World.Active("ScissorTool").transform.position;
@@ -40,8 +40,8 @@ public class Level3Tests
         {
             World.Play("drag SmallBowlTool SmallBowlTarget", "wait 6");
         }
-        World.Play("tap StartBtn", "wait 8");
-        foreach (string sound in new[] { "Vo/6", "add_powder", "add_glue", "stir", "Vo/4", "Vo/7_1", "UI/button", "machine_work", "Vo/7_3" })
+        World.Play("tap StartBtn", "wait 12");
+        foreach (string sound in new[] { "Vo/6", "add_powder", "add_glue", "stir", "Vo/4", "Vo/7_1", "UI/button", "machine_work", "Vo/7_3", "Vo/Level3_Finish_2" })
         {
             Assert.True(World.Printed("[sound] " + sound), sound);
         }

@@ -1,13 +1,14 @@
 // Level 4 through the host's builders: each interaction, picked as the popup sets it, reaches Next after three
-// actions with the slime and background of its shape; Next saves a completion and reopens the popup, whose pick
-// and Next load Level 4 again (with the ad on the first two picks unless ads are removed).
+// actions with the slime and background of its shape; Next saves a completion and, after the finish story,
+// reopens the popup, whose pick and Next load Level 4 again (with the ad on the first two picks unless ads are
+// removed).
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class Level4Tests
 {
-    static void Play(RoleManager.SlimeInteraction interaction, int shape, float load = 1.5f)
+    static void Play(RoleManager.SlimeInteraction interaction, int shape, float load = 8f)
     {
         World.Start();
         RoleManager.Instance.currentInteraction = interaction;
@@ -36,8 +37,9 @@ public class Level4Tests
             Headless.Wait(pause);
         }
         Assert.True(HostCommands.Tap("NextBtn"));
-        Headless.Wait(1f);
+        Headless.Wait(4.5f);
         Assert.Equal(1, UnlockManager.instance.GetLvCompleteCount());
+        Assert.True(World.Printed("[sound] Vo/Level4_Finish_2"));
         Assert.NotNull(World.Active("SlimeInteractionChoosePopup(Clone)"));
         Assert.Empty(Headless.Errors);
     }
@@ -45,7 +47,7 @@ public class Level4Tests
     [Fact]
     public void TapsBeforeTouchIsEnabledDoNothing()
     {
-        Play(RoleManager.SlimeInteraction.Click1, 0, 0f);
+        Play(RoleManager.SlimeInteraction.Click1, 0, 6.4f);
         HostCommands.Tap("shape0");
         Headless.Wait(1f);
         Assert.False(World.Printed("OnProcessSlime"));

@@ -48,7 +48,7 @@ public class PopupTests
     public void OwnedProductsUnlockGreyTheirButtonsAndAreSaidPurchased()
     {
         World.Start();
-        World.Load("Level2", 6f);
+        World.Load("Level2", 12.5f);
         int content = 0, levels = 0;
         Messenger.AddListener("event_unlock_content", () => content++);
         Messenger.AddListener("event_unlock_level", () => levels++);
@@ -84,7 +84,7 @@ public class PopupTests
             glue = Headless.SceneObjects().First(go => go.name == "GlueTool").GetComponent<CollisionTriggerTool>();
             glue.lockType = BaseTool.LockType.Video;
         });
-        World.Load("Level2VideoLocked", 6f);
+        World.Load("Level2VideoLocked", 12.5f);
         HostCommands.Tap("GlueTool");
         Headless.Wait(0.5f);
         HostCommands.Tap("VideoBtn");

@@ -10,7 +10,7 @@ public class ToolTests
     static Level2.GameViewController LoadLevel2(params string[] offered)
     {
         World.Start();
-        World.Load("Level2", 3f);
+        World.Load("Level2", 9.5f);
         var view = Level2.LevelPageManager.Instance.gameViewController;
         foreach (string tool in offered)
         {

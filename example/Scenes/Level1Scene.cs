@@ -1,6 +1,7 @@
 // The "Level1" scene: three glitter choosers (ChooseUI/<holder>/<n>GlitterTool, each with its bottle
 // armature), the bowl armature one screen to the right (the container slides it in) with its
-// ingredient, glitter and stir-stage slots and the targets in them, and the tools on the canvas.
+// ingredient, glitter and stir-stage slots and the targets in them, the two stories, and the tools on the
+// canvas.
 using Bone2D;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,6 +42,8 @@ public static class Level1Scene
         LevelKit.Target("SodaTarget", bowl.GetSlot("Bakingsoda").currentDisplay.transform, -0.5f, 0.2f);
         var waterTarget = LevelKit.Target("WaterTarget", bowl.GetSlot("water").currentDisplay.transform, 0.5f, 0.2f);
         LevelKit.Target("ContactTarget", bowl.GetSlot("contact_solution").currentDisplay.transform, 0, 0.4f);
+        view.finishStory = LevelKit.Story<Level1.LevelFinishStory>(view.transform, -5, -1.5f);
+        view.story = LevelKit.Story<Level1.LevelStartStory>(view.transform, -5, 1);
 
         var canvas = LevelKit.Canvas<Level1.GameUIController>();
         var choose = Builder.Rect("ChooseUI", canvas, 0, -50, 1000, 300);

@@ -1,6 +1,7 @@
 // The "Level2" scene: the machine and the mixing bowl (armatures whose slot frames hold the pour targets),
-// the machine's buttons, and the canvas with the level's drag tools (hidden until offered), the powder
-// pack's corner for the scissors, and the three colour choosers (holder sibling index = colour).
+// the machine's buttons, the two stories (the finish one with its particles), and the canvas with the level's
+// drag tools (hidden until offered), the powder pack's corner for the scissors, and the three colour choosers
+// (holder sibling index = colour).
 using System.Collections.Generic;
 using System.Linq;
 using Bone2D;
@@ -30,6 +31,10 @@ public static class Level2Scene
         view.closeMachineBtn = MachineButton("CloseMachineBtn", machine, 1.5f, 1.5f);
         view.openMachineBtn = MachineButton("OpenMachineBtn", machine, -1.5f, 1.5f);
         view.startworkMachineBtn = MachineButton("StartMachineBtn", machine, 1.5f, -1f);
+        var finish = view.finishStory = LevelKit.Story<Level2.LevelFinishStory>(view.transform, -5, -1.5f);
+        finish.heartParticle = Builder.Particle("heartParticle", finish.transform);
+        finish.flowerParticle = Builder.Particle("flowerParticle", finish.transform);
+        view.story = LevelKit.Story<Level2.LevelStartStory>(view.transform, -5, 1);
 
         var canvas = LevelKit.Canvas<Level2.GameUIController>();
         var plain = new[] { "PowderTool", "WaterTool", "StirSpoonTool", "EyeWaterTool" };

@@ -1,7 +1,8 @@
 // The "Level3" scene: the stir bowl (first view), the five small bowls and the pour bowl (second view, slid in
-// after stirring), the mix machine with its start button, and the canvas with the drag tools (off screen until
-// offered), the powder pack's corner, the five colour pours and the rainbow chooser ("BG" first, so the item
-// sibling index 1..3 is the colour set). The "Atlas_rainbow_color" sheet is registered for the page's preload.
+// after stirring), the mix machine with its start button, the two stories, and the canvas with the drag tools
+// (off screen until offered), the powder pack's corner, the five colour pours and the rainbow chooser ("BG" first,
+// so the item sibling index 1..3 is the colour set). The "Atlas_rainbow_color" sheet is registered for the page's
+// preload.
 using System.Collections.Generic;
 using System.Linq;
 using Bone2D;
@@ -50,6 +51,8 @@ public static class Level3Scene
         Targets(machine, "body:SmallBowlTarget");
         view.mixMachineArmature = machine;
         view.mixMachineStartWorkBtn = Builder.Add<SpriteTouch>(Builder.Circle(Builder.Sprite("StartBtn", machine.transform, 1.8f, -1.4f), 0.4f));
+        view.finishStory = LevelKit.Story<Level3.LevelFinishStory>(view.transform, -5, -1.5f);
+        view.story = LevelKit.Story<Level3.LevelStartStory>(view.transform, -5, 1, true);
 
         var canvas = LevelKit.Canvas<Level3.GameUIController>();
         var ui = canvas.GetComponent<Level3.GameUIController>();

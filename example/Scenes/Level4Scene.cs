@@ -1,7 +1,7 @@
 // The "Level4" scene: the slime armature ("slime" and "z" slots with one frame "slime<i>" per shape sprite, two
 // a shape; "root" bones with colliders and joints), the hit shapes "shape<i>" under "slimeShapes" (on top of the
 // bones), the seven interactions' objects, the stretch hands "LeftHand"/"RightHand", the indicators, hit
-// particles, the background frames (one per three shapes) and the level canvas.
+// particles, the two stories, the background frames (one per three shapes) and the level canvas.
 using System.Collections.Generic;
 using Bone2D;
 using Level4;
@@ -79,6 +79,8 @@ public static class Level4Scene
         view.hitParticle2 = Builder.Particle("hitParticle2", view.transform);
         view.hitParticle3 = Builder.Particle("hitParticle3", view.transform);
         view.hitParticle4 = Builder.Particle("hitParticle4", view.transform);
+        view.finishStory = LevelKit.Story<LevelFinishStory>(view.transform, -5, -1.5f);
+        view.story = LevelKit.Story<LevelStartStory>(view.transform, -5, 1);
 
         LevelKit.Canvas<GameUIController>();
     }

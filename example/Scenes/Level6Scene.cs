@@ -6,8 +6,7 @@ public static class Level6Scene
     {
         LevelKit.Page<Level6.FinishPageManager>("Level6Page");
         var view = LevelKit.View<FinishGameViewController>();
-        view.story = Builder.Add<Level6.LevelStartStory>(Builder.Node("LevelStartStory", view.transform));
-        Builder.Add<Spine.Unity.SkeletonAnimation>(Builder.Node("Slime", view.story.transform));
+        view.story = LevelKit.Story<Level6.LevelStartStory>(view.transform, 0, 0, true);
         var canvas = LevelKit.Canvas<FinishUIController>();
         view.nextSummary = Builder.Add<SummaryDisplayUI>(Builder.Image("NextSummary", canvas, 0, 0, 900, 500));
         Builder.Button("SkipBtn", view.nextSummary.transform, 380, -180, view.nextSummary.OnSkipClick);

@@ -13,6 +13,8 @@ namespace Level1
     /// </summary>
     public class GameViewController : BaseGameViewController
     {
+        public LevelStartStory story;
+        public LevelFinishStory finishStory;
         UIToolCompleteCheck nowGlitterTool;
         // 当前选择的索引
         int currentSelectedIndex = 1;
@@ -556,7 +558,10 @@ namespace Level1
 
         protected override void OnAllToolsDone()
         {
-            LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>("SlimeInteractionChoosePopup", transform);
+            ShowStory(finishStory, () =>
+            {
+                LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>("SlimeInteractionChoosePopup", transform);
+            });
         }
 
         protected override void OnGameDone()

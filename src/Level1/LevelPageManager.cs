@@ -69,8 +69,11 @@ namespace Level1
             gameViewController.OnPreloaded += () =>
             {
                 BlockLayer.Remove();
-                uiController.StartCoroutine(uiController.ShowUI());
-                gameViewController.StartGame();
+                gameViewController.ShowStory(gameViewController.story, () =>
+                {
+                    uiController.StartCoroutine(uiController.ShowUI());
+                    gameViewController.StartGame();
+                });
             };
             gameViewController.StartPreLoad();
         }

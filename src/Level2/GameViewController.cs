@@ -11,6 +11,8 @@ namespace Level2
     {
         public Armature secondMixArmature;
         public SpriteTouch closeMachineBtn, openMachineBtn, startworkMachineBtn;
+        public LevelStartStory story;
+        public LevelFinishStory finishStory;
         UIToolCompleteCheck nowGlitterTool;
         int currentSelectedIndex;
         DisplaySpriteFrames stirSpoonDisplay;
@@ -732,7 +734,10 @@ namespace Level2
 
         protected override void OnAllToolsDone()
         {
-            LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>( "SlimeInteractionChoosePopup", transform );
+            ShowStory( finishStory, () =>
+            {
+                LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>( "SlimeInteractionChoosePopup", transform );
+            } );
         }
         protected override void OnGameDone()
         {

@@ -63,8 +63,11 @@ namespace Level2
             gameViewController.OnPreloaded += delegate ()
             {
                 BlockLayer.Remove(0);
-                uiController.StartCoroutine(uiController.ShowUI(0.5f));
-                gameViewController.StartGame();
+                gameViewController.ShowStory(gameViewController.story, delegate ()
+                {
+                    uiController.StartCoroutine(uiController.ShowUI(0.5f));
+                    gameViewController.StartGame();
+                });
             };
             gameViewController.StartPreLoad();
         }

@@ -17,6 +17,8 @@ namespace Level3
 		public Bone2D.Armature pourArmature;
 		public Bone2D.Armature mixMachineArmature;
 		public SpriteTouch mixMachineStartWorkBtn;
+		public LevelStartStory story;
+		public LevelFinishStory finishStory;
 		Tweener endStirTween;
 
 		DisplaySpriteFrames stirSpoonDisplay{ get; set; }
@@ -661,7 +663,9 @@ namespace Level3
 		#region 需要子类处理的事件
 		protected override void OnAllToolsDone ()
 		{
-			LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller> ("SlimeInteractionChoosePopup", transform);
+			ShowStory (finishStory, delegate {
+				LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller> ("SlimeInteractionChoosePopup", transform);
+			});
 		}
 		protected override void OnGameDone ()
 		{

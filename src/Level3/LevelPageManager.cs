@@ -59,8 +59,11 @@ namespace Level3 {
                 // The block layer shown above stays until preload is done, keeping input off a
                 // half-loaded view.
                 BlockLayer.Remove();//移除buffer层
-                uiController.StartCoroutine(uiController.ShowUI());
-                gameViewController.StartGame();
+                gameViewController.ShowStory(gameViewController.story, delegate
+                {
+                    uiController.StartCoroutine(uiController.ShowUI());
+                    gameViewController.StartGame();
+                });
             };
             gameViewController.StartPreLoad();
         }

@@ -12,6 +12,8 @@ namespace Level4
     /// </summary>
     public class GameViewController : BaseGameViewController
     {
+        public LevelStartStory story;
+        public LevelFinishStory finishStory;
         public GameObject handIndicator;
         public GameObject rollIndicator;
         public ParticleSystem hitParticle1;
@@ -323,7 +325,10 @@ namespace Level4
                 {
                     // Level completion is saved only when the next button is pressed.
                     UnlockManager.instance.SaveLvCompleteCount();
-                    LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>("SlimeInteractionChoosePopup", transform);
+                    ShowStory(finishStory, delegate
+                    {
+                        LevelPageManager.Instance.uiController.ShowSecondPopup<ChooseSlimeInteractionPopupConrtoller>("SlimeInteractionChoosePopup", transform);
+                    });
                 });
             }
             LevelPageManager.Instance.PlayRandomSound();

@@ -46,8 +46,11 @@ namespace Level4 {
             gameViewController.OnPreloaded += delegate
             {
                 BlockLayer.Remove();//移除buffer层
-                uiController.StartCoroutine(uiController.ShowUI());
-                gameViewController.StartGame();
+                gameViewController.ShowStory(gameViewController.story, delegate
+                {
+                    uiController.StartCoroutine(uiController.ShowUI());
+                    gameViewController.StartGame();
+                });
             };
             gameViewController.StartPreLoad();
         }

@@ -13,6 +13,7 @@ namespace Level5
     public class GameViewController : BaseGameViewController
     {
         public LevelStartStory story;
+        public LevelFinishStory finishStory;
         // Use this for initialization
         void Start()
         {
@@ -86,7 +87,7 @@ namespace Level5
         IEnumerator StartFinishStory()
         {
             yield return new WaitForSeconds(0.7f);
-            OnGameDone();
+            ShowStory(finishStory, OnGameDone);
         }
 
         protected override void OnGameDone()
