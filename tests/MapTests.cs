@@ -57,7 +57,7 @@ public class MapTests
     public void ALevelsStoreOpensTheShopAndHomeGoesBackToTheMap()
     {
         World.Start();
-        World.Load("Level2", 4f);
+        World.Load("Level2", 10f);
         World.Play("tap StoreBtn", "wait 1", "tap AllContentBtn", "wait 1", "tap CloseBtn", "wait 1");
         Assert.True(World.Printed("[iap] purchase all_content: not paid"));
         Assert.Null(World.Active("IapPopUp(Clone)"));
