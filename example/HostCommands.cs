@@ -39,6 +39,9 @@ public static class HostCommands
             case "tree":
                 Headless.Log(Tree());
                 break;
+            case "open" when words.Length >= 2:
+                Open(words);
+                break;
             default:
                 Headless.Log("unknown command: " + line.Trim());
                 break;
@@ -106,6 +109,67 @@ public static class HostCommands
         Headless.PointerUp();
         Headless.Step();
         return true;
+    }
+
+    /// <summary>
+    /// Plays a caller this program lacks: opens a popup, ends Level 5, places the hidden items, shows a
+    /// second bar or sends an indicator event at an object, logging what each hands back.
+    /// </summary>
+    public static void Open(string[] words)
+    {
+        switch (words[1])
+        {
+            case "color":
+                var chooser = BasePopUp.Show<ChooseColorPopupConrtoller>("ChooseColorPopup");
+                chooser.OnColorClick += index => Headless.Log("color picked " + index);
+                chooser.OnColorConfirm += index => Headless.Log("color confirmed " + index);
+                break;
+            case "puzzle":
+                BasePopUp.Show<JigsawSecondPopController>("PuzzlePopup").OnFinished += () => Headless.Log("puzzle finished");
+                break;
+            case "end":
+                EndPopup.Show().OnFinished += () => Headless.Log("end popup finished");
+                break;
+            case "tip":
+                GameTipPopUpController.CreateAlert().Show(string.Join(" ", words.Skip(2)), () => Headless.Log("tip closed"));
+                break;
+            case "mask":
+                LoadingMask.Show(() => Headless.Log("mask shown"), () => Headless.Log("mask hidden"));
+                break;
+            case "complete" when Level5.LevelPageManager.Instance && UnlockManager.instance.GetMapRoleUnlockStatus("Level5"):
+                Level5.LevelPageManager.Instance.gameViewController.gameObject.SendMessage("OnAllToolsDone");
+                break;
+            case "hidden":
+                HiddenItems.Place(3).OnAllFinished += () => Headless.Log("hidden items all found");
+                break;
+            case "bar" when words.Length == 3 && GamePageManager.gamePageInstance:
+                GamePageManager.gamePageInstance.baseGameUIController.ShowSecondBar(words[2]);
+                break;
+            case "bar" when GamePageManager.gamePageInstance:
+                GamePageManager.gamePageInstance.baseGameUIController.HideSecondBar();
+                break;
+            case GameIndicatior.EVENT_HIDE_TAP:
+            case GameIndicatior.EVENT_HIDE_LEAN:
+                Messenger.DispatchEvent(words[1]);
+                break;
+            case GameIndicatior.EVENT_SHOW_TAP:
+            case GameIndicatior.EVENT_SHOW_LEAN:
+            case GameIndicatior.EVENT_SHOW_STAR:
+            case GameIndicatior.EVENT_SHOW_EAT_PARTICLE:
+                GameObject at = words.Length > 2 ? Find(words[2]) : null;
+                if (at != null && words[1] == GameIndicatior.EVENT_SHOW_LEAN)
+                {
+                    Messenger.DispatchEvent(words[1], at.transform.position, words.Length > 3);
+                }
+                else if (at != null)
+                {
+                    Messenger.DispatchEvent(words[1], at.transform.position);
+                }
+                break;
+            default:
+                Headless.Log("cannot open " + string.Join(" ", words.Skip(1)) + " here");
+                break;
+        }
     }
 
     /// <summary>

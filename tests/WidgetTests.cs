@@ -22,8 +22,7 @@ public class WidgetTests
         World.Load("Widgets");
         var game = Find<ClickBubbleGame>("Bubbles");
         var container = World.Active("BubbleContainer").transform;
-        game.StartGame();
-        Headless.Wait(1.2f);
+        Headless.Wait(0.3f);
         game.StopGame();
         Assert.Equal(2, container.childCount);
         Assert.False(container.GetChild(0).GetComponent<SpriteTouch>().touchEnable);
@@ -149,11 +148,7 @@ public class WidgetTests
         Assert.False(BasePageManager.loadedTexture2D.ContainsKey("Pictures/missing.png"));
 
         var view = Find<WidgetsView>("GameView");
-        bool preloaded = false;
-        view.OnPreloaded += () => preloaded = true;
-        view.StartPreLoad();
-        Headless.Wait(0.5f);
-        Assert.True(preloaded);
+        Assert.True(view.isPreloaded);
         var viewBadge = view.loadedSprite["Art/ViewBadge"];
         var slice = view.loadedSprite["Sheets/Stickers/Stickers_0"];
         Assert.Equal(32, view.loadedSprite["Pictures/photo.png"].texture.height);
@@ -206,39 +201,12 @@ public class WidgetTests
         Assert.Empty(Headless.Errors);
     }
 
-    /// <summary>
-    /// The hidden-items panel over level 2's canvas: a hint button, a slot per item (its "Found"
-    /// mark hidden), counters, and the items hidden along the top of the scene.
-    /// </summary>
-    static HiddenSelectUI HiddenItems(int count)
-    {
-        var panel = Builder.Add<HiddenSelectUI>(Builder.Rect("HiddenPanel", GameObject.FindWithTag("Canvas").transform, 400, 250, 400, 150));
-        panel.promptInterval = 2;
-        panel.btnPrompt = Builder.Image("PromptBtn", panel.transform, -150, 0);
-        Builder.Add<UITouchScale>(panel.btnPrompt);
-        panel.hiddContent = Builder.Rect("Slots", panel.transform);
-        panel.targetHiddContent = Builder.Node("HiddenItems", null);
-        for (int i = 0; i < count; i++)
-        {
-            Builder.Rect("Found", Builder.Rect("Slot" + i, panel.hiddContent, 60 * i)).localScale = Vector3.zero;
-            var item = Builder.Sprite("Item" + i, panel.targetHiddContent, i - 3, 2.5f);
-            Builder.Box(item, 0.8f, 0.8f);
-            Builder.Add<DisplaySpriteFrames>(item).frames.AddRange(new[] { item.sprite, Resources.Load<Sprite>("Art/Found") });
-        }
-        panel.hintParticle = Builder.Add<Particle2DSystem>(Builder.Node("Hint", null));
-        panel.countText = Builder.Text("Count", panel.transform, 100, 0, "0");
-        panel.totalText = Builder.Text("Total", panel.transform, 160, 0);
-        Builder.Add<SpriteLayerInputManager>(Builder.Node("Input", null)).messageReceiver = panel.gameObject;
-        Headless.Step();
-        return panel;
-    }
-
     [Fact]
     public void HiddenItemsCountFindsHintWithACooldownAndFinishWithOrWithoutAListener()
     {
         World.Start();
         World.Load("Level2", 8f);
-        var panel = HiddenItems(3);
+        var panel = HiddenItems.Place(3);
         bool finished = false;
         panel.OnAllFinished += () => finished = true;
         Assert.Equal("3", Find<Text>("Total").text);
@@ -268,7 +236,7 @@ public class WidgetTests
         Headless.Wait(1.5f);
         Assert.Null(World.Active("HiddenPanel"));
 
-        HiddenItems(1);
+        HiddenItems.Place(1);
         HostCommands.Tap("Item0");
         Headless.Wait(1.5f);
         Assert.Null(World.Active("HiddenPanel"));

@@ -115,7 +115,6 @@ public class WidgetToolTests
         Assert.True(Vector3.Distance(home, hook.position) < 0.01f);
 
         var hair = World.Active("Hair").GetComponent<Slot>();
-        World.Active("CombTool").GetComponent<CollisionTriggerTool>().AddCollider(LevelKit.Target("HairComb", hair.transform, 0, 0));
         HostCommands.Drag("CombTool", "HairComb", 7f);
         Headless.Wait(0.5f);
         Assert.Equal(2, hair.displayIndex);

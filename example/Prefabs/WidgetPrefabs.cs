@@ -1,5 +1,5 @@
-// The widgets' prefabs: GameIndicatior's markers and effects, the finish page's magic burst, and the
-// bubble and foam pieces the Widgets page's bubble game and foam tools copy.
+// The widgets' prefabs: GameIndicatior's markers and effects, the finish page's magic burst, the
+// bubble and foam pieces the Widgets page's bubble game and foam tools copy, and level 2's hidden items.
 using System.Linq;
 using UnityEngine;
 
@@ -86,5 +86,35 @@ public static class MagicParticlePrefab
     public static GameObject Build()
     {
         return EatParticlePrefab.Playing(Path);
+    }
+}
+
+public static class HiddenItems
+{
+    /// <summary>
+    /// The hidden-items panel over level 2's canvas: a hint button, a slot per item (its "Found"
+    /// mark hidden), counters, and the items hidden along the top of the scene.
+    /// </summary>
+    public static HiddenSelectUI Place(int count)
+    {
+        var panel = Builder.Add<HiddenSelectUI>(Builder.Rect("HiddenPanel", GameObject.FindWithTag("Canvas").transform, 400, 250, 400, 150));
+        panel.promptInterval = 2;
+        panel.btnPrompt = Builder.Image("PromptBtn", panel.transform, -150, 0);
+        Builder.Add<UITouchScale>(panel.btnPrompt);
+        panel.hiddContent = Builder.Rect("Slots", panel.transform);
+        panel.targetHiddContent = Builder.Node("HiddenItems", null);
+        for (int i = 0; i < count; i++)
+        {
+            Builder.Rect("Found", Builder.Rect("Slot" + i, panel.hiddContent, 60 * i)).localScale = Vector3.zero;
+            var item = Builder.Sprite("Item" + i, panel.targetHiddContent, i - 3, 2.5f);
+            Builder.Box(item, 0.8f, 0.8f);
+            Builder.Add<DisplaySpriteFrames>(item).frames.AddRange(new[] { item.sprite, Resources.Load<Sprite>("Art/Found") });
+        }
+        panel.hintParticle = Builder.Add<Particle2DSystem>(Builder.Node("Hint", null));
+        panel.countText = Builder.Text("Count", panel.transform, 100, 0, "0");
+        panel.totalText = Builder.Text("Total", panel.transform, 160, 0);
+        Builder.Add<SpriteLayerInputManager>(Builder.Node("Input", null)).messageReceiver = panel.gameObject;
+        Headless.Step();
+        return panel;
     }
 }

@@ -1,6 +1,7 @@
 // The "Widgets" page, which nothing in the game loads: a stand-in level placing what no level places (the
-// bubble game, the indicator, the control pad, the foam, wash and eraser tools, tools for the shared tool
-// helpers, an ImageLoadSetting over a Native2DLayerScaler), on a page and view that preload art of each kind.
+// bubble game, the indicator, the control pad, the foam, wash, eraser and scribble tools, tools for the shared
+// tool helpers, two second-bar icon groups, an ImageLoadSetting over a Native2DLayerScaler), on a page and view
+// that preload art of each kind.
 using System.Linq;
 using Bone2D;
 using UnityEngine;
@@ -8,14 +9,32 @@ using Asset = BasePageManager.Asset;
 
 public class WidgetsPage : GamePageManager
 {
+    public ClickBubbleGame bubbles;
+    public CollisionTriggerTool comb;
+    public Transform hair;
+
+    /// <summary>
+    /// Gives the comb its target in the hair slot; made here, after the slot has taken its children as
+    /// frames.
+    /// </summary>
     protected override void Init()
     {
+        comb.AddCollider(LevelKit.Target("HairComb", hair, 0, 0));
+    }
+
+    /// <summary>
+    /// As a level page does: preloads the view, then starts the bubble game.
+    /// </summary>
+    protected override void OnLoadingRemoved()
+    {
+        baseGameViewController.OnPreloaded += bubbles.StartGame;
+        baseGameViewController.StartPreLoad();
     }
 }
 
 /// <summary>
-/// The view the tools report to: completions are logged, each hover runs its tool helper, and a
-/// helper's done callback logs "(tool) done".
+/// The view the tools, the puzzle and the second bar report to: completions, finished puzzles and icon
+/// picks are logged, each hover runs its tool helper, and a helper's done callback logs "(tool) done".
 /// </summary>
 public class WidgetsView : BaseGameViewController
 {
@@ -27,6 +46,13 @@ public class WidgetsView : BaseGameViewController
 
     void OnFoamComplete(FoamTool tool) { Debug.Log(tool.name + " complete"); }
     void OnWashComplete(FoamCleanTool tool) { Debug.Log(tool.name + " complete"); }
+    void OnScribbleComplete(ScribbleTool tool) { Debug.Log(tool.name + " complete"); }
+    void OnScribbleCleanComplete(ScribbleCleanTool tool) { Debug.Log(tool.name + " complete"); }
+    void OnPuzzleDone(JigsawSecondPopController puzzle) { Debug.Log(puzzle.name + " done"); }
+    void OnChangeGlitter(GameObject icon) { Debug.Log("OnChangeGlitter " + icon.name); }
+    void OnGlitterConfirmed() { Debug.Log("OnGlitterConfirmed"); }
+    void OnChangeSticker(GameObject icon) { Debug.Log("OnChangeSticker " + icon.name); }
+    void OnStickerConfirmed() { Debug.Log("OnStickerConfirmed"); }
     void OnToolHookHover(CollisionTriggerTool tool) { Logic.HandleHookTool(tool, Done(tool)); }
     void OnToolCombHover(CollisionTriggerTool tool) { Logic.HandleCombHair(tool, Done(tool)); }
     void OnToolEraseHover(CollisionTriggerTool tool) { Logic.HandleEraseSlot(tool, Done(tool), 0.05f); }
@@ -50,8 +76,10 @@ public static class WidgetsScene
         view.preLoadTextures = Assets("View", false);
         var stage = view.container;
         var canvas = LevelKit.Canvas<BaseGameUIController>();
+        LevelKit.IconGroup("GlitterIcons", canvas, "Gold", "Silver");
+        page.dyCreateSecondIconConfig = new[] { new DyIcons.DyIconsConfig { iconsName = "Sticker", spriteKeys = new[] { "Art/PageBadge" } } };
 
-        var bubbles = Builder.Add<ClickBubbleGame>(Builder.Node("Bubbles", null));
+        var bubbles = page.bubbles = Builder.Add<ClickBubbleGame>(Builder.Node("Bubbles", null));
         bubbles.container = Builder.Node("BubbleContainer", stage, 0, -3);
         bubbles.cacheParent = Builder.Node("BubblePool", bubbles.transform);
         bubbles.cacheParent.gameObject.SetActive(false);
@@ -60,6 +88,10 @@ public static class WidgetsScene
 
         var pad = Builder.Add<ControlPad>(Builder.Rect("ControlPad", canvas, -250, 280));
         pad.circleDrag = Builder.Add<UGUIDrag>(Builder.Image("Circle", pad.transform));
+        pad.OnTouchDown = t => Debug.Log("pad down " + t.name);
+        pad.OnTouchUp = t => Debug.Log("pad up " + t.name);
+        pad.OnClick = t => Debug.Log("pad click " + t.name);
+        pad.OnTouchDownHold = t => Debug.Log("pad hold " + t.name);
         Builder.Add<UITouchScale>(Builder.Image("PadA", pad.transform, 120, 0));
         Builder.Add<UITouchScale>(Builder.Image("PadB", pad.transform, 240, 0));
 
@@ -73,13 +105,15 @@ public static class WidgetsScene
         lather.foamPrefab = foam.foamPrefab;
         Tool<FoamCleanTool>("WashTool", canvas, -60).foamTools = new[] { foam };
         Tool<FoamCleanGroupTool>("RinseTool", canvas, 60).foamTools = new[] { foam };
-        Tool<EarserTool>("EraserTool", canvas, 180).painterCanvas = new[] { Builder.Add<RenderTexturePainter>(Builder.Node("Painting", stage, 0, 2.5f)) };
+        var painting = Tool<EarserTool>("EraserTool", canvas, 180).painterCanvas = new[] { Builder.Add<RenderTexturePainter>(Builder.Node("Painting", stage, 0, 2.5f)) };
+        Scribble(Builder.Add<ScribbleTool>(LevelKit.Tool("ScribbleTool", canvas, 180, -330, false)), painting);
+        Scribble(Builder.Add<ScribbleCleanTool>(LevelKit.Tool("ScribbleCleanTool", canvas, 300, -330, false)), painting);
 
         var ring = Builder.Armature("Bag", stage, -1, 0, "Ring").transform.Find("slots/Ring/Ring");
         Builder.Sprite("Ring", ring);
         Collide("HookTool", canvas, 300, -220, LevelKit.Target("RingHook", ring, 0, 0));
-        Builder.Armature("Head", stage, 1, 0, "Hair:Hair0,Hair1,Hair2");
-        Collide("CombTool", canvas, 420, -220);
+        page.hair = Builder.Armature("Head", stage, 1, 0, "Hair:Hair0,Hair1,Hair2").transform.Find("slots/Hair");
+        page.comb = Collide("CombTool", canvas, 420, -220);
         Collide("EraseTool", canvas, -300, -330, LevelKit.Target("StainSpot", Builder.Sprite("Stain", stage, -3.5f, -0.5f).transform, 0, 0));
         var card = Builder.Armature("Card", stage, 3.5f, -0.5f, "Star1:StarSpot1", "Star2:StarSpot2").transform.Find("slots");
         card.Find("Star2").localPosition = Vector3.right;
@@ -106,6 +140,16 @@ public static class WidgetsScene
         var drag = LevelKit.Tool(name, canvas, x, -220, false);
         drag.triggerRadius = 0.5f;
         return Builder.Add<T>(drag);
+    }
+
+    /// <summary>
+    /// A scribble tool drawing on the painting, done once it has passed both points beside its centre.
+    /// </summary>
+    static void Scribble(ScribbleCheckTool tool, RenderTexturePainter[] painting)
+    {
+        tool.painterCanvas = painting;
+        tool.checkContainer = painting[0].transform;
+        tool.checkData = new ScribbleCheckData { checkPoints = { new Vector2(-0.3f, 0), new Vector2(0.3f, 0) }, gridSize = new Vector2(50, 50) };
     }
 
     static CollisionTriggerTool Collide(string name, Transform canvas, float x, float y, params Collider2D[] targets)
