@@ -112,8 +112,8 @@ public static class HostCommands
     }
 
     /// <summary>
-    /// Plays a caller this program lacks: opens a popup, ends Level 5, places the hidden items, shows a
-    /// second bar or sends an indicator event at an object, logging what each hands back.
+    /// Plays a caller this program lacks: opens a popup, ends or zooms Level 5, places the hidden items,
+    /// shows a second bar or sends an indicator event at an object, logging what each hands back.
     /// </summary>
     public static void Open(string[] words)
     {
@@ -136,8 +136,17 @@ public static class HostCommands
             case "mask":
                 LoadingMask.Show(() => Headless.Log("mask shown"), () => Headless.Log("mask hidden"));
                 break;
-            case "complete" when Level5.LevelPageManager.Instance && UnlockManager.instance.GetMapRoleUnlockStatus("Level5"):
+            case "complete" when Level5Reached():
                 Level5.LevelPageManager.Instance.gameViewController.gameObject.SendMessage("OnAllToolsDone");
+                break;
+            case "zoom" when words.Length == 3 && words[2] == "body" && Level5Reached():
+                Level5.LevelPageManager.Instance.gameViewController.ZoomInBody();
+                break;
+            case "zoom" when words.Length == 3 && words[2] == "head" && Level5Reached():
+                Level5.LevelPageManager.Instance.gameViewController.ZoomInHead(() => Headless.Log("zoom head done"));
+                break;
+            case "zoom" when words.Length == 3 && words[2] == "out" && Level5Reached():
+                Level5.LevelPageManager.Instance.gameViewController.ZoomOut(() => Headless.Log("zoom out done"));
                 break;
             case "hidden":
                 HiddenItems.Place(3).OnAllFinished += () => Headless.Log("hidden items all found");
@@ -145,21 +154,18 @@ public static class HostCommands
             case "bar" when words.Length == 3 && GamePageManager.gamePageInstance:
                 GamePageManager.gamePageInstance.baseGameUIController.ShowSecondBar(words[2]);
                 break;
-            case "bar" when GamePageManager.gamePageInstance:
-                GamePageManager.gamePageInstance.baseGameUIController.HideSecondBar();
-                break;
             case GameIndicatior.EVENT_HIDE_TAP:
             case GameIndicatior.EVENT_HIDE_LEAN:
                 Messenger.DispatchEvent(words[1]);
                 break;
-            case GameIndicatior.EVENT_SHOW_TAP:
-            case GameIndicatior.EVENT_SHOW_LEAN:
-            case GameIndicatior.EVENT_SHOW_STAR:
-            case GameIndicatior.EVENT_SHOW_EAT_PARTICLE:
-                GameObject at = words.Length > 2 ? Find(words[2]) : null;
+            case GameIndicatior.EVENT_SHOW_TAP when words.Length > 2:
+            case GameIndicatior.EVENT_SHOW_LEAN when words.Length > 2:
+            case GameIndicatior.EVENT_SHOW_STAR when words.Length > 2:
+            case GameIndicatior.EVENT_SHOW_EAT_PARTICLE when words.Length > 2:
+                GameObject at = Find(words[2]);
                 if (at != null && words[1] == GameIndicatior.EVENT_SHOW_LEAN)
                 {
-                    Messenger.DispatchEvent(words[1], at.transform.position, words.Length > 3);
+                    Messenger.DispatchEvent(words[1], at.transform.position, words.Length > 3 && words[3] == "right");
                 }
                 else if (at != null)
                 {
@@ -170,6 +176,14 @@ public static class HostCommands
                 Headless.Log("cannot open " + string.Join(" ", words.Skip(1)) + " here");
                 break;
         }
+    }
+
+    /// <summary>
+    /// Level 5's page is loaded and past its lock.
+    /// </summary>
+    static bool Level5Reached()
+    {
+        return Level5.LevelPageManager.Instance && UnlockManager.instance.GetMapRoleUnlockStatus("Level5");
     }
 
     /// <summary>

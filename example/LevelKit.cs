@@ -32,7 +32,7 @@ public static class LevelKit
 
     /// <summary>
     /// The "Canvas" with the level's UI controller, the top buttons, Prev/Next, the hand tips, the
-    /// left first and second bars and the particles.
+    /// left first and second bars (its CloseBtn hides it) and the particles.
     /// </summary>
     public static RectTransform Canvas<TUI>() where TUI : BaseGameUIController
     {
@@ -56,7 +56,8 @@ public static class LevelKit
         var secondBar = Builder.Rect("SecondBar", left, -130, 0, 200, 600);
         Builder.Add<SecondScrollView>(secondBar);
         Builder.Rect("Content", Builder.Rect("Viewport", Builder.Rect("ScrollBar", secondBar)));
-        Builder.Image("CloseBtn", secondBar, 0, -330).gameObject.SetActive(false);
+        var closeBtn = Builder.Add<UITouchScale>(Builder.Image("CloseBtn", secondBar, 0, -330));
+        closeBtn.gameObject.SetActive(false);
         secondBar.gameObject.SetActive(false);
         Builder.Rect("SecondIcons", left, 2000, 2000);
 
@@ -64,7 +65,8 @@ public static class LevelKit
         {
             Builder.Particle(particle, canvas);
         }
-        Builder.Add<TUI>(canvas);
+        var ui = Builder.Add<TUI>(canvas);
+        closeBtn.onTouchClick.AddListener(() => ui.HideSecondBar());
         return canvas;
     }
 

@@ -157,10 +157,12 @@ public class BaseGameUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Store opens the shop.
+    /// Store opens the shop, unless it is already open.
     /// </summary>
     void OnStoreClick()
     {
+        if (IapPopUp.Instance)
+            return;
         AudioManager.Instance.PlaySoundEffect("UI/button_common", 1);
         BasePopUp.Show<IapPopUp>("IapPopUp");
     }

@@ -134,7 +134,7 @@ public abstract class BaseGameViewController : BaseView {
     }
 
     /// <summary>
-    /// Plays a level story and calls back when it ends, like Level5's ShowStory.
+    /// Plays a level story and calls back when it ends.
     /// </summary>
     public void ShowStory(LevelStoryBase story, System.Action callBack) {
         StartCoroutine(DelayCallBack(0.1f, () => {

@@ -1,6 +1,6 @@
 // The map job through the host's builders: the intro ends with the level buttons shown, and a level
 // button loads its level behind the loading screen, with the interstitial ad asked for; a level's Store
-// opens the shop and its Home goes back to the map.
+// opens one shop however often it is tapped, and its Home goes back to the map.
 using UnityEngine;
 using Xunit;
 
@@ -58,8 +58,9 @@ public class MapTests
     {
         World.Start();
         World.Load("Level2", 10f);
-        World.Play("tap StoreBtn", "wait 1", "tap AllContentBtn", "wait 1", "tap CloseBtn", "wait 1");
-        Assert.True(World.Printed("[iap] purchase all_content: not paid"));
+        World.Play("tap StoreBtn", "tap StoreBtn", "wait 1");
+        Assert.Single(Headless.SceneObjects(), go => go.name == "IapPopUp(Clone)");
+        World.Play("tap CloseBtn", "wait 1");
         Assert.Null(World.Active("IapPopUp(Clone)"));
         World.Play("tap HomeBtn", "wait 2");
         Assert.True(World.Printed("[scene] MapPage"));

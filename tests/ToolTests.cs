@@ -1,6 +1,6 @@
 // The drag tools and icon bars as BaseGameUIController wires them, on the Level2 page: hover with the
 // collider under the tool, hover-out before the end, refused drags, the one-shot back handler, click
-// tools and a second-bar icon.
+// tools; and on the Widgets page a second-bar icon made through dyCreateSecondIconConfig and its CloseBtn.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -101,34 +101,16 @@ public class ToolTests
     }
 
     [Fact]
-    public void ASecondBarIconClickReachesTheViewsChangeHandler()
+    public void ASecondBarIconClickReachesTheViewsChangeHandlerAndCloseBtnConfirms()
     {
-        Headless.RegisterScene("Level2Icons", () =>
-        {
-            Level2Scene.Build();
-            LevelKit.IconGroup("ColorIcons", GameObject.Find("Canvas").transform, "Red", "Blue");
-            GameObject.Find("GameView").AddComponent<ChangeRecorder>();
-        });
         World.Start();
-        World.Load("Level2Icons", 3f);
-        Level2.LevelPageManager.Instance.uiController.ShowSecondBar("ColorIcons");
-        Headless.Wait(2.5f);
-        HostCommands.Tap("Blue");
-        Assert.Equal(new[] { "Blue" }, World.Active("GameView").GetComponent<ChangeRecorder>().changes);
-        Assert.NotNull(World.Active("CloseBtn"));
+        World.Load("Widgets");
+        World.Play("open bar StickerIcons", "wait 2.5", "tap PageBadge", "wait 1");
+        Assert.True(World.Printed("OnChangeSticker PageBadge"));
+        Assert.False(World.Printed("OnStickerConfirmed"));
+        World.Play("tap CloseBtn", "wait 1.5");
+        Assert.True(World.Printed("OnStickerConfirmed"));
+        Assert.Null(World.Active("SecondBar"));
         Assert.Empty(Headless.Errors);
-    }
-
-    /// <summary>
-    /// Stands for a level view's handler of the "ColorIcons" group; no first-commit level has one.
-    /// </summary>
-    public class ChangeRecorder : MonoBehaviour
-    {
-        public readonly List<string> changes = new List<string>();
-
-        void OnChangeColor(GameObject icon)
-        {
-            changes.Add(icon.name);
-        }
     }
 }

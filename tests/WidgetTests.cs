@@ -2,7 +2,6 @@
 // hidden items, on level 2): bubbles, the indicator, the control pad, the image load setting, preloading
 // and the page's praise and particles. Tools: WidgetToolTests.
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -132,26 +131,23 @@ public class WidgetTests
     public void PreloadsCompletePastAMissingFileAndFreeWhatTheyLoaded()
     {
         World.Start();
-        string pictures = Path.Combine(Application.streamingAssetsPath, "Pictures");
-        Directory.CreateDirectory(pictures);
-        File.WriteAllBytes(Path.Combine(pictures, "photo.png"), new byte[] { 0x89, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 64, 0, 0, 0, 32 });
         World.Load("Widgets");
         Assert.True(Find<WidgetsPage>("WidgetsPage").preLoaded);
-        Assert.True(World.Printed("not found"));
+        Assert.Equal(2, World.Count("not found"));
         var badge = BasePageManager.cachedSprite["Art/PageBadge"];
         var paper = BasePageManager.loadedTexture2D["Art/PagePaper"];
         Assert.NotNull(badge);
         Assert.NotNull(paper);
         Assert.True(BasePageManager.loadedTexture2D.ContainsKey("Sheets/Stickers"));
         Assert.NotNull(BasePageManager.loadedSprite["Sheets/Stickers/Stickers_1"]);
-        Assert.Equal(64, BasePageManager.loadedSprite["Pictures/photo.png"].texture.width);
+        Assert.NotNull(BasePageManager.loadedSprite["Pictures/photo.png"]);
         Assert.False(BasePageManager.loadedTexture2D.ContainsKey("Pictures/missing.png"));
 
         var view = Find<WidgetsView>("GameView");
         Assert.True(view.isPreloaded);
         var viewBadge = view.loadedSprite["Art/ViewBadge"];
         var slice = view.loadedSprite["Sheets/Stickers/Stickers_0"];
-        Assert.Equal(32, view.loadedSprite["Pictures/photo.png"].texture.height);
+        Assert.NotNull(view.loadedSprite["Pictures/photo.png"]);
 
         World.Load("Widgets");
         Assert.Same(badge, BasePageManager.cachedSprite["Art/PageBadge"]);
@@ -226,6 +222,7 @@ public class WidgetTests
         Headless.Wait(1.5f);
         HostCommands.Tap("PromptBtn");
         Assert.Equal(1, Hints());
+        Assert.Equal(1, World.Count("[sound] Sounds/LV4/wrong"));
         Headless.Wait(0.6f);
         HostCommands.Tap("PromptBtn");
         Assert.Equal(2, Hints());

@@ -79,23 +79,34 @@ public class WidgetToolTests
         World.Start();
         World.Load("Widgets");
         var lather = World.Active("LatherTool").GetComponent<FoamGroupTool>();
-        int added = 0, rinsed = 0;
-        lather.onAddComplete.AddListener(() => added++);
         Stroke("LatherTool", World.Active("LatherZone").transform.position);
         Stroke("LatherTool", World.Active("LatherZone").transform.position);
         Assert.Equal(2, lather.foamCount);
-        Assert.Equal(1, added);
+        Assert.Equal(1, Count("LatherTool complete"));
 
-        World.Active("RinseTool").GetComponent<FoamCleanGroupTool>().onCleanComplete.AddListener(() => rinsed++);
         Stroke("FoamTool", Zone(-1), Zone(1));
         Stroke("RinseTool", Zone(-1), Zone(1));
         Assert.Equal(0, World.Active("FoamTool").GetComponent<FoamTool>().foamCount);
-        Assert.Equal(1, rinsed);
+        Assert.Equal(1, Count("RinseTool complete"));
 
         var painter = World.Active("Painting").GetComponent<RenderTexturePainter>();
         Stroke("EraserTool", painter.transform.position);
         Assert.Single(painter.strokes);
         Assert.True(Vector2.Distance(Headless.WorldToScreen(painter.transform.position), painter.points.Last()) < 1);
+        Assert.Empty(Headless.Errors);
+    }
+
+    [Fact]
+    public void AScribbleCompletesOnceBothItsPointsAreCovered()
+    {
+        World.Start();
+        World.Load("Widgets");
+        Vector3 painting = World.Active("Painting").transform.position;
+        Stroke("ScribbleTool", painting - new Vector3(0.7f, 0));
+        Assert.Equal(0, Count("ScribbleTool complete"));
+        Stroke("ScribbleTool", painting);
+        Stroke("ScribbleTool", painting);
+        Assert.Equal(1, Count("ScribbleTool complete"));
         Assert.Empty(Headless.Errors);
     }
 

@@ -92,12 +92,12 @@ public static class MagicParticlePrefab
 public static class HiddenItems
 {
     /// <summary>
-    /// The hidden-items panel over level 2's canvas: a hint button, a slot per item (its "Found"
-    /// mark hidden), counters, and the items hidden along the top of the scene.
+    /// The hidden-items panel over level 2's canvas, its background taking taps: a hint button, a slot
+    /// per item (its "Found" mark hidden), counters, and the items hidden along the top of the scene.
     /// </summary>
     public static HiddenSelectUI Place(int count)
     {
-        var panel = Builder.Add<HiddenSelectUI>(Builder.Rect("HiddenPanel", GameObject.FindWithTag("Canvas").transform, 400, 250, 400, 150));
+        var panel = Builder.Add<HiddenSelectUI>(Builder.Image("HiddenPanel", GameObject.FindWithTag("Canvas").transform, 400, 250, 400, 150));
         panel.promptInterval = 2;
         panel.btnPrompt = Builder.Image("PromptBtn", panel.transform, -150, 0);
         Builder.Add<UITouchScale>(panel.btnPrompt);

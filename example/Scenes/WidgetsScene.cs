@@ -33,8 +33,9 @@ public class WidgetsPage : GamePageManager
 }
 
 /// <summary>
-/// The view the tools, the puzzle and the second bar report to: completions, finished puzzles and icon
-/// picks are logged, each hover runs its tool helper, and a helper's done callback logs "(tool) done".
+/// The view the tools, the puzzle and the second bar report to: completions (the group foam tools' bound
+/// by the builder, as an inspector would), finished puzzles and icon picks are logged, each hover runs its
+/// tool helper, and a helper's done callback logs "(tool) done".
 /// </summary>
 public class WidgetsView : BaseGameViewController
 {
@@ -48,6 +49,7 @@ public class WidgetsView : BaseGameViewController
     void OnWashComplete(FoamCleanTool tool) { Debug.Log(tool.name + " complete"); }
     void OnScribbleComplete(ScribbleTool tool) { Debug.Log(tool.name + " complete"); }
     void OnScribbleCleanComplete(ScribbleCleanTool tool) { Debug.Log(tool.name + " complete"); }
+    public void OnGroupToolComplete(BaseTool tool) { Debug.Log(tool.name + " complete"); }
     void OnPuzzleDone(JigsawSecondPopController puzzle) { Debug.Log(puzzle.name + " done"); }
     void OnChangeGlitter(GameObject icon) { Debug.Log("OnChangeGlitter " + icon.name); }
     void OnGlitterConfirmed() { Debug.Log("OnGlitterConfirmed"); }
@@ -103,8 +105,11 @@ public static class WidgetsScene
         lather.foamAddContainer = Builder.Node("LatherZone", stage, 2.5f, 1.5f);
         lather.checkData = new ScribbleCheckData { checkPoints = { Vector2.zero, new Vector2(0.3f, 0) }, gridSize = new Vector2(50, 50) };
         lather.foamPrefab = foam.foamPrefab;
+        lather.onAddComplete.AddListener(() => view.OnGroupToolComplete(lather));
         Tool<FoamCleanTool>("WashTool", canvas, -60).foamTools = new[] { foam };
-        Tool<FoamCleanGroupTool>("RinseTool", canvas, 60).foamTools = new[] { foam };
+        var rinse = Tool<FoamCleanGroupTool>("RinseTool", canvas, 60);
+        rinse.foamTools = new[] { foam };
+        rinse.onCleanComplete.AddListener(() => view.OnGroupToolComplete(rinse));
         var painting = Tool<EarserTool>("EraserTool", canvas, 180).painterCanvas = new[] { Builder.Add<RenderTexturePainter>(Builder.Node("Painting", stage, 0, 2.5f)) };
         Scribble(Builder.Add<ScribbleTool>(LevelKit.Tool("ScribbleTool", canvas, 180, -330, false)), painting);
         Scribble(Builder.Add<ScribbleCleanTool>(LevelKit.Tool("ScribbleCleanTool", canvas, 300, -330, false)), painting);

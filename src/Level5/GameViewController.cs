@@ -25,11 +25,7 @@ namespace Level5
         /// </summary>
         public void ShowStory(Action callBack)
         {
-            StartCoroutine(DelayCallBack(0.1f, () =>
-            {
-                story.StartStory();
-                story.OnStoryEnd += callBack;
-            }));
+            ShowStory(story, callBack);
         }
 
         protected override void PreLoadComplete()
