@@ -64,7 +64,6 @@ namespace UnityEngine
 
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         /// <summary>Local point to world: parent world × T × R × S.</summary>
         public Vector3 TransformPoint(Vector3 position)

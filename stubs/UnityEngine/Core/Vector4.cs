@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Vector4 struct.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -17,9 +16,5 @@ namespace UnityEngine
         public override bool Equals(object other) { return other is Vector4 && Equals((Vector4)other); }
         public bool Equals(Vector4 other) { return x == other.x && y == other.y && z == other.z && w == other.w; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-        }
     }
 }

@@ -1,24 +1,15 @@
-// Stand-in for UnityEngine.UI's Toggle (isOn with its group and onValueChanged; a left click toggles it).
-using System;
-using UnityEngine.Events;
+// Stand-in for UnityEngine.UI's Toggle (isOn with its group; a left click toggles it).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public class Toggle : Selectable, IPointerClickHandler
     {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         [SerializeField]
         private ToggleGroup m_Group;
 
         [SerializeField]
         private bool m_IsOn;
-
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
         {
@@ -79,8 +70,6 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this, sendCallback);
                 }
             }
-            if (sendCallback)
-                onValueChanged.Invoke(m_IsOn);
         }
 
         private void InternalToggle()

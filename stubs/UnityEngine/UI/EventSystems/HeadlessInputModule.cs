@@ -22,7 +22,7 @@ namespace UnityEngine.EventSystems
             get
             {
                 if (s_Data == null)
-                    s_Data = new PointerEventData(EventSystem.current) { pointerId = -1 };
+                    s_Data = new PointerEventData(EventSystem.current);
                 return s_Data;
             }
         }
@@ -50,7 +50,6 @@ namespace UnityEngine.EventSystems
 
             bool isUI;
             RaycastResult raycast = PointerRaycaster.Raycast(position, out isUI);
-            data.pointerCurrentRaycast = raycast;
             IsPointerOverUI = isUI;
             GameObject currentOverGo = raycast.gameObject;
 
@@ -74,7 +73,6 @@ namespace UnityEngine.EventSystems
             data.dragging = false;
             data.useDragThreshold = true;
             data.pressPosition = data.position;
-            data.pointerPressRaycast = data.pointerCurrentRaycast;
 
             // The press goes to the first down handler up the chain, or else to what would take the click.
             GameObject newPressed = ExecuteEvents.ExecuteHierarchy(currentOverGo, data, ExecuteEvents.pointerDownHandler);
@@ -87,7 +85,6 @@ namespace UnityEngine.EventSystems
             else
                 data.clickCount = 1;
             data.pointerPress = newPressed;
-            data.rawPointerPress = currentOverGo;
             data.clickTime = time;
 
             data.pointerDrag = GetDragHandler(currentOverGo);
@@ -104,7 +101,6 @@ namespace UnityEngine.EventSystems
 
             data.eligibleForClick = false;
             data.pointerPress = null;
-            data.rawPointerPress = null;
 
             if (data.pointerDrag != null && data.dragging)
                 ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.endDragHandler);
@@ -129,7 +125,6 @@ namespace UnityEngine.EventSystems
             {
                 ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
                 data.pointerPress = null;
-                data.rawPointerPress = null;
             }
             ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
         }

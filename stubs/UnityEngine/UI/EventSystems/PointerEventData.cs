@@ -11,18 +11,13 @@ namespace UnityEngine.EventSystems
         private GameObject m_PointerPress;
 
         public GameObject lastPress { get; private set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public bool eligibleForClick { get; set; }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
@@ -30,13 +25,11 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
             eligibleForClick = false;
-            pointerId = -1;
             position = Vector2.zero;
             delta = Vector2.zero;
             pressPosition = Vector2.zero;
             clickTime = 0f;
             clickCount = 0;
-            scrollDelta = Vector2.zero;
             useDragThreshold = true;
             dragging = false;
             button = InputButton.Left;
@@ -58,13 +51,6 @@ namespace UnityEngine.EventSystems
         public bool IsPointerMoving()
         {
             return delta.sqrMagnitude > 0f;
-        }
-
-        public override string ToString()
-        {
-            return "Position: " + position + "\ndelta: " + delta + "\neligibleForClick: " + eligibleForClick
-                + "\npointerPress: " + pointerPress
-                + "\npointerDrag: " + pointerDrag + "\ndragging: " + dragging;
         }
     }
 }

@@ -24,10 +24,8 @@ namespace UnityEngine.EventSystems
         {
             RaycastResult best = new RaycastResult();
             int bestOrder = int.MinValue;
-            int index = -1;
             foreach (GameObject go in Headless.SceneObjects())
             {
-                index++;
                 if (go == null || !go.activeInHierarchy)
                     continue;
                 RectTransform rectTransform = go.transform as RectTransform;
@@ -43,14 +41,7 @@ namespace UnityEngine.EventSystems
                 bestOrder = order;
                 best = new RaycastResult
                 {
-                    gameObject = go,
-                    distance = distance,
-                    index = index,
-                    depth = index,
-                    sortingOrder = order,
-                    worldPosition = worldPoint,
-                    worldNormal = -rectTransform.forward,
-                    screenPosition = screenPosition
+                    gameObject = go
                 };
             }
             return best;
@@ -106,14 +97,9 @@ namespace UnityEngine.EventSystems
             Collider2D hit = Physics2D.OverlapPoint(worldPoint);
             if (hit == null)
                 return new RaycastResult();
-            Vector3 hitPosition = hit.transform.position;
             return new RaycastResult
             {
-                gameObject = hit.gameObject,
-                distance = camera.WorldToScreenPoint(hitPosition).z,
-                worldPosition = new Vector3(worldPoint.x, worldPoint.y, hitPosition.z),
-                worldNormal = Vector3.back,
-                screenPosition = screenPosition
+                gameObject = hit.gameObject
             };
         }
     }
