@@ -31,9 +31,7 @@ namespace UnityEngine.EventSystems
                 RectTransform rectTransform = go.transform as RectTransform;
                 if (rectTransform == null || !HasRaycastTarget(go))
                     continue;
-                Vector3 worldPoint;
-                float distance;
-                if (!Contains(camera, rectTransform, screenPosition, out worldPoint, out distance))
+                if (!Contains(camera, rectTransform, screenPosition))
                     continue;
                 int order = CanvasSortingOrder(go.transform);
                 if (order < bestOrder)
@@ -59,11 +57,10 @@ namespace UnityEngine.EventSystems
 
         // Whether the screen point falls in the rect (sizeDelta around the pivot, turned and scaled with the
         // transform), taking the point to the rect's own plane through the camera. A rect scaled to zero is hit nowhere.
-        private static bool Contains(Camera camera, RectTransform rectTransform, Vector2 screenPosition,
-            out Vector3 worldPoint, out float distance)
+        private static bool Contains(Camera camera, RectTransform rectTransform, Vector2 screenPosition)
         {
-            distance = camera.WorldToScreenPoint(rectTransform.position).z;
-            worldPoint = camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, distance));
+            float distance = camera.WorldToScreenPoint(rectTransform.position).z;
+            Vector3 worldPoint = camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, distance));
             Vector3 local = rectTransform.InverseTransformPoint(worldPoint);
             Rect rect = rectTransform.rect;
             Vector3 scale = rectTransform.lossyScale;
