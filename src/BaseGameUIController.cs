@@ -386,7 +386,7 @@ public class BaseGameUIController : MonoBehaviour
 
         DOTween.Kill(handTip.gameObject);
         handTip.gameObject.SetActive(true);
-        handTip.GetComponentInChildren<Image>().color = Color.white;
+        handTip.GetComponentInChildren<Image>().color = new Color(1, 1, 1, 0);
         handTip.position = startPos;
         handTip.transform.SetAsLastSibling();
         // Fade in, move, fade out, then pause, looping forever. One pass lasts during + 0.6

@@ -27,6 +27,24 @@ public class BasePageManager : MonoBehaviour {
     public static Dictionary<string, Texture2D> cachedTexture2D = new Dictionary<string, Texture2D>();
 
     /// <summary>
+    /// Textures and sprites made here and in BaseView from downloads. Only these are destroyed
+    /// when freed; assets from Resources are unloaded, since Unity refuses to destroy an asset.
+    /// </summary>
+    public static HashSet<UnityEngine.Object> downloaded = new HashSet<UnityEngine.Object>();
+
+    public static void Free(UnityEngine.Object asset)
+    {
+        if (downloaded.Remove(asset))
+        {
+            UnityEngine.Object.DestroyImmediate(asset);
+        }
+        else
+        {
+            Resources.UnloadAsset(asset);
+        }
+    }
+
+    /// <summary>
     /// 随后继续场景时，需要使用到的数据
     /// </summary>
     public static Dictionary<string, object> sharedData = new Dictionary<string, object>();
@@ -192,9 +210,8 @@ public class BasePageManager : MonoBehaviour {
                             for(int i=0; i<sps.Length; i++) {
                                 cachedSprite[asset.path + "/" + sps[i].name] = sps[i];
                             }
-                            // If nothing is found at the path, sps is empty and indexing [0]
-                            // throws.
-                            cachedTexture2D[asset.path] = sps[0].texture;
+                            // If nothing is found at the path, null is stored under it.
+                            cachedTexture2D[asset.path] = sps.Length > 0 ? sps[0].texture : null;
                         }
 
                     }
@@ -206,7 +223,7 @@ public class BasePageManager : MonoBehaviour {
                             for(int i=0; i<sps.Length; i++) {
                                 loadedSprite[asset.path + "/" + sps[i].name] = sps[i];
                             }
-                            loadedTexture2D[asset.path] = sps[0].texture;
+                            loadedTexture2D[asset.path] = sps.Length > 0 ? sps[0].texture : null;
                         }
                     }
                     break;
@@ -279,6 +296,7 @@ public class BasePageManager : MonoBehaviour {
                             }
                             tex.wrapMode = asset.warpMode == Wrap.Clamp ? TextureWrapMode.Clamp : TextureWrapMode.Repeat;
                             tex.filterMode = FilterMode.Bilinear;
+                            downloaded.Add(tex);
                             if (asset.cache)
                             {
                                 cachedTexture2D[asset.path] = tex;
@@ -292,6 +310,7 @@ public class BasePageManager : MonoBehaviour {
                                 // 100 pixels per unit with the pivot from the asset, so a 200x100
                                 // image spans 2x1 world units.
                                 Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), asset.pivot, 100f, 0, asset.meshType);
+                                downloaded.Add(sp);
                                 if (asset.cache)
                                 {
                                     cachedSprite[asset.path] = sp;
@@ -373,11 +392,11 @@ public class BasePageManager : MonoBehaviour {
         {
             if (s != null)
             {
-                // Only sprites covering their whole texture are destroyed. Atlas slices are left
+                // Only sprites covering their whole texture are freed. Atlas slices are left
                 // alone because other sprites share their texture.
                 if (s.textureRect.width == s.texture.width && s.textureRect.height == s.texture.height)
                 {
-                    UnityEngine.Object.DestroyImmediate(s);
+                    Free(s);
                 }
             }
         }
@@ -386,9 +405,9 @@ public class BasePageManager : MonoBehaviour {
         {
             if (t != null)
             {
-                // Destroys the textures behind full-size sprites too, so sprites made from them
-                // must be destroyed first, as the loop above does.
-                UnityEngine.Object.DestroyImmediate(t);
+                // Frees the textures behind full-size sprites too, so sprites made from them
+                // must be freed first, as the loop above does.
+                Free(t);
             }
         }
 
@@ -404,7 +423,7 @@ public class BasePageManager : MonoBehaviour {
             {
                 if (s.textureRect.width == s.texture.width && s.textureRect.height == s.texture.height)
                 {
-                    UnityEngine.Object.DestroyImmediate(s);
+                    Free(s);
                 }
             }
         }
@@ -413,7 +432,7 @@ public class BasePageManager : MonoBehaviour {
         {
             if (t != null)
             {
-                UnityEngine.Object.DestroyImmediate(t);
+                Free(t);
             }
         }
 

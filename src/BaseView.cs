@@ -122,8 +122,8 @@ public class BaseView : MonoBehaviour
                             {
                                 loadedSprite[asset.path + "/" + sps[i].name] = sps[i];
                             }
-                            // Throws when the path holds no sprites.
-                            loadedTexture2D[asset.path] = sps[0].texture;
+                            // Null when the path holds no sprites.
+                            loadedTexture2D[asset.path] = sps.Length > 0 ? sps[0].texture : null;
                         }
                        
                     break;
@@ -175,6 +175,7 @@ public class BaseView : MonoBehaviour
                             }
                             tex.wrapMode = asset.warpMode == BasePageManager.Wrap.Clamp ? TextureWrapMode.Clamp : TextureWrapMode.Repeat;
                             tex.filterMode = FilterMode.Bilinear;
+                            BasePageManager.downloaded.Add(tex);
                            
                                 // The texture is stored under the same path as the sprite, so
                                 // OnDestroy frees both.
@@ -183,6 +184,7 @@ public class BaseView : MonoBehaviour
                             if (asset.type == BasePageManager.AssetType.Sprite)
                             {
                                 Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), asset.pivot, 100f, 0, asset.meshType);
+                                BasePageManager.downloaded.Add(sp);
                                 
                                     loadedSprite[asset.path] = sp;
                                 
@@ -232,7 +234,7 @@ public class BaseView : MonoBehaviour
                 // be shared.
                 if (s.textureRect.width == s.texture.width && s.textureRect.height == s.texture.height)
                 {
-                    UnityEngine.Object.DestroyImmediate(s);
+                    BasePageManager.Free(s);
                 }
             }
         }
@@ -241,7 +243,7 @@ public class BaseView : MonoBehaviour
         {
             if (t != null)
             {
-                UnityEngine.Object.DestroyImmediate(t);
+                BasePageManager.Free(t);
             }
         }
 

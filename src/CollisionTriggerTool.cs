@@ -326,8 +326,8 @@ public class CollisionTriggerTool : BaseTool
     }
 
     /// <summary>
-    /// Restores every temporarily removed target. The count goes back to the total, which also
-    /// covers permanent removals.
+    /// Restores every temporarily removed target. The count goes back to the targets left, so
+    /// permanent removals stay counted out.
     /// </summary>
     public void ResetTempRemoveTarget()
     {
@@ -337,7 +337,7 @@ public class CollisionTriggerTool : BaseTool
         m_draggingTips.AddRange(m_TempRemoveDragTips);
         m_TempRemoveDragTips.Clear();
 
-        targetColliderCount = totalColliderCount;
+        targetColliderCount = m_colliders.Count;
     }
 
     /// <summary>

@@ -128,7 +128,7 @@ public class CommonToolLogicManager : MonoBehaviour
 
             newTargetDisplay.DOLocalRotate(new Vector3(0, 0, 360), 0.5f).SetRelative();
 
-            newTargetDisplay.DOJump(newTargetDisplay.position + new Vector3(0, -0.5f, 0), 1f, 1, 0.5f).SetRelative();
+            newTargetDisplay.DOJump(newTargetDisplay.position + new Vector3(0, -0.5f, 0), 1f, 1, 0.5f);
 
             // The copy fades through whichever renderer it has: a SpriteRenderer or a SpriteFrame,
             // and otherwise it scales to zero. Each path destroys the copy once its tween ends.
@@ -167,7 +167,7 @@ public class CommonToolLogicManager : MonoBehaviour
             tool.RemoveCurrentCollider(() =>
             {
                 tool.drager.BackPosition();
-                tool.drager.OnTweenOverAction += delegate(UGUIDrag obj) { doneCallback(); };
+                tool.drager.OnTweenOverActionOnce += delegate(UGUIDrag obj) { doneCallback(); };
 
                 GamePageManager.gamePageInstance.quanpingsmallParticle.transform.position = currentTargetPos;
                 GamePageManager.gamePageInstance.quanpingsmallParticle.Play();
@@ -227,7 +227,7 @@ public class CommonToolLogicManager : MonoBehaviour
             tool.RemoveCurrentCollider(() =>
             {
                 tool.drager.BackPosition();
-                tool.drager.OnTweenOverAction += delegate(UGUIDrag obj)
+                tool.drager.OnTweenOverActionOnce += delegate(UGUIDrag obj)
                 {
                     tool.StopSounds();
                     doneCallback();
@@ -385,7 +385,7 @@ public class CommonToolLogicManager : MonoBehaviour
                 cTool.RemoveCurrentCollider(() =>
                 {
                     cTool.drager.BackPosition();
-                    cTool.drager.OnTweenOverAction += delegate(UGUIDrag obj)
+                    cTool.drager.OnTweenOverActionOnce += delegate(UGUIDrag obj)
                     {
                         cTool.StopSounds();
                         doneCallback();
@@ -463,11 +463,17 @@ public class CommonToolLogicManager : MonoBehaviour
         var slot = targetTrans.parent.GetComponent<Slot>();
         var toolHandle = tool.GetComponent<HandleTarget>();
 
-        // The slot is set to transparent only the first time this tool is used, when its handle is
-        // created, so the reveal always starts from alpha 0.
         if (toolHandle == null)
         {
             toolHandle = tool.gameObject.AddComponent<HandleTarget>();
+        }
+
+        // The slot is set to transparent the first time each target is revealed, when its handle
+        // is created, so the reveal always starts from alpha 0.
+        var targetHandle = target.GetComponent<HandleTarget>();
+        if (targetHandle == null)
+        {
+            targetHandle = target.AddComponent<HandleTarget>();
             slot.color = new Color(1,1,1,0);
         }
 
@@ -539,7 +545,7 @@ public class CommonToolLogicManager : MonoBehaviour
                 cTool.RemoveCurrentCollider(() =>
                 {
                     cTool.drager.BackPosition();
-                    cTool.drager.OnTweenOverAction += delegate(UGUIDrag obj)
+                    cTool.drager.OnTweenOverActionOnce += delegate(UGUIDrag obj)
                     {
                         cTool.StopSounds();
                         doneCallback();
@@ -560,7 +566,8 @@ public class CommonToolLogicManager : MonoBehaviour
                         Messenger.DispatchEvent("event_clear_progress_indicator_progress", tool.name);
                     };
                 });  
-
+                // The next pass builds a fresh target handle, so its reveal starts from 0 again.
+                DestroyImmediate(targetHandle);
             }
             
             GamePageManager.gamePageInstance.quanpingsmallParticle.transform.position = currentTargetPos;

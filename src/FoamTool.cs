@@ -185,9 +185,9 @@ public class FoamTool : BaseTool
                 if (Vector2.Distance(pos, point) < radius)
                 {
                     // Each foam in range is removed with a chance of removeRate percent:
-                    // Random.Range(0, 100) returns 0 to 99, and with a rate of 60 only rolls above
-                    // 40 pass.
-                    bool willRemove = Random.Range(0, 100) > (100 - removeRate);
+                    // Random.Range(0, 100) returns 0 to 99, and with a rate of 60 rolls of 40 and
+                    // above pass.
+                    bool willRemove = Random.Range(0, 100) >= (100 - removeRate);
                     if (willRemove)
                     {
                         RemoveFoarmAnim(foamsDictionary[key]);

@@ -78,8 +78,9 @@ public class GameIndicatior : MonoBehaviour {
         var endAngles = directionRight ? new Vector3(0, 0, -10) : new Vector3(0, 0, 10);
 
         leanIndicator.transform.localEulerAngles = endAngles;
-        // This is an endless yoyo loop that only stops through DOKill in HideLean. Calling
-        // ShowLean twice without HideLean stacks a second loop on the same transform.
+        // This is an endless yoyo loop that stops through DOKill, here before a new one and in
+        // HideLean.
+        leanIndicator.transform.DOKill();
         leanIndicator.transform.DOLocalRotate(new Vector3(0,0,20),0.5f).SetRelative().SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutQuad);
 
         Vector3 scale = leanIndicator.transform.localScale;

@@ -70,7 +70,7 @@ public class SlimePress : MonoBehaviour {
     private void OnMove(SpriteLayerInputManager.TouchEvent e) {
         Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // The check is "< 0", so a repeat needs the countdown to go past zero.
-        if (_moveCheckDeltaTime < 0) {
+        if (_touchEnable && _moveCheckDeltaTime < 0) {
             PressSlimeAnimation(mousePos,false);
         }
         moveParticle.transform.position = mousePos;

@@ -128,7 +128,7 @@ public class WidgetTests
     }
 
     [Fact]
-    public void PreloadsCompletePastAMissingFileAndFreeWhatTheyLoaded()
+    public void PreloadsCompletePastMissingFilesAndFreeWhatTheyLoaded()
     {
         World.Start();
         World.Load("Widgets");
@@ -147,16 +147,28 @@ public class WidgetTests
         Assert.True(view.isPreloaded);
         var viewBadge = view.loadedSprite["Art/ViewBadge"];
         var slice = view.loadedSprite["Sheets/Stickers/Stickers_0"];
-        Assert.NotNull(view.loadedSprite["Pictures/photo.png"]);
+        var photo = view.loadedSprite["Pictures/photo.png"];
+        Assert.NotNull(photo);
 
         World.Load("Widgets");
         Assert.Same(badge, BasePageManager.cachedSprite["Art/PageBadge"]);
-        Assert.True(paper == null && viewBadge == null);
-        Assert.True(slice != null);
+        Assert.True(paper != null && viewBadge != null && slice != null);
+        Assert.True(photo == null);
         Assert.NotNull(BasePageManager.loadedTexture2D["Art/PagePaper"]);
+
+        var emptySheet = new BasePageManager.Asset { path = "Sheets/None", folder = BasePageManager.AssetPath.Resources, type = BasePageManager.AssetType.Sprites };
+        var cachedEmptySheet = new BasePageManager.Asset { path = "Sheets/None", folder = BasePageManager.AssetPath.Resources, type = BasePageManager.AssetType.Sprites, cache = true };
+        var sheets = new GameObject("Sheets").AddComponent<BasePageManager>();
+        sheets.preLoadTextures = new[] { emptySheet, cachedEmptySheet };
+        sheets.StartPreLoad();
+        var sheetsView = sheets.gameObject.AddComponent<BaseView>();
+        sheetsView.preLoadTextures = new[] { emptySheet };
+        sheetsView.StartPreLoad();
+        Headless.Wait(0.5f);
+        Assert.True(sheets.preLoaded && sheetsView.isPreloaded);
+
         Find<WidgetsPage>("WidgetsPage").DestroyCached();
         Assert.Empty(BasePageManager.cachedSprite);
-        Assert.True(badge == null);
         Assert.Empty(Headless.Errors);
     }
 

@@ -117,13 +117,18 @@ public class WidgetToolTests
         World.Load("Widgets");
         var hook = World.Active("HookTool").transform;
         Vector3 home = hook.position;
-        HostCommands.Drag("HookTool", "RingHook", 1.5f);
+        Vector3 ring = World.Active("Ring").transform.position;
+        HostCommands.Drag("HookTool", "RingHook", 1.2f);
+        Assert.Equal(ring.x, Headless.SceneObjects().Single(go => go.name == "Ring(Clone)").transform.position.x, 2);
         Headless.Wait(0.5f);
         Assert.True(World.Printed("[sound] clip") && World.Printed("[sound] UI/shiny"));
         Assert.Equal(-1, World.Active("Bag").GetComponent<Armature>().GetSlot("Ring").displayIndex);
         Assert.Null(World.Active("RingHook"));
         Assert.Equal(1, Count("HookTool done"));
         Assert.True(Vector3.Distance(home, hook.position) < 0.01f);
+        HostCommands.Drag("HookTool", "Bag", 0.2f);
+        Headless.Wait(0.5f);
+        Assert.Equal(1, Count("HookTool done"));
 
         var hair = World.Active("Hair").GetComponent<Slot>();
         HostCommands.Drag("CombTool", "HairComb", 7f);
@@ -145,12 +150,20 @@ public class WidgetToolTests
         Assert.Equal(0, stain.color.a);
         Assert.Null(World.Active("StainSpot"));
         Assert.Equal(1, Count("EraseTool done"));
+        HostCommands.Drag("EraseTool", "Stain", 0.2f);
+        Headless.Wait(0.5f);
+        Assert.Equal(1, Count("EraseTool done"));
 
         var star1 = World.Active("Star1").GetComponent<Slot>();
         var star2 = World.Active("Star2").GetComponent<Slot>();
         HostCommands.Drag("RevealTool", "StarSpot1", 1.5f);
         Assert.True(star1.color.a >= 0.95f);
         Assert.Equal(0, star2.color.a);
+        Assert.Equal(0, Count("RevealTool done"));
+        Headless.Wait(0.5f);
+        star2.color = Color.white;
+        HostCommands.Drag("RevealTool", "StarSpot2", 0.2f);
+        Assert.InRange(star2.color.a, 0.05f, 0.9f);
         Assert.Equal(0, Count("RevealTool done"));
         Headless.Wait(0.5f);
         HostCommands.Drag("RevealTool", "StarSpot2", 1.5f);
@@ -175,6 +188,21 @@ public class WidgetToolTests
         Assert.Equal(1, star1.color.a);
         Assert.Equal(1, shown);
         Assert.Empty(Headless.Errors);
+    }
+
+    [Fact]
+    public void ATargetRemovedForGoodStaysOutWhenTheTemporarilyRemovedComeBack()
+    {
+        World.Start();
+        World.Load("Widgets");
+        var tool = World.Active("RevealTool").GetComponent<CollisionTriggerTool>();
+        var spots = tool.colliders;
+        int done = 0;
+        tool.RemoveTargetCollider(spots[0], () => done++, false);
+        tool.TempRemoveTargetCollider(spots[1], () => done++);
+        tool.ResetTempRemoveTarget();
+        tool.RemoveTargetCollider(spots[1], () => done++, false);
+        Assert.Equal(2, done);
     }
 
     [Fact]

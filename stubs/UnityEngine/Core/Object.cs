@@ -9,6 +9,8 @@ namespace UnityEngine
         static int s_NextInstanceID;
 
         [NonSerialized] internal bool m_Destroyed;
+        /// <summary>Handed out by Resources: Unity refuses to destroy such an asset.</summary>
+        [NonSerialized] internal bool m_IsAsset;
         [NonSerialized] internal readonly int m_InstanceID = -(++s_NextInstanceID);
         [NonSerialized] string m_Name = "";
 
@@ -55,10 +57,17 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        /// <summary>Destroyed at the end of the current frame.</summary>
-        public static void Destroy(Object obj) { Lifecycle.DestroyLater(obj); }
-        public static void DestroyImmediate(Object obj) { Lifecycle.DestroyNow(obj); }
+        /// <summary>Destroyed at the end of the current frame. An asset is refused with Unity's error.</summary>
+        public static void Destroy(Object obj) { if (!AssetRefused(obj)) Lifecycle.DestroyLater(obj); }
+        public static void DestroyImmediate(Object obj) { if (!AssetRefused(obj)) Lifecycle.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyNow(obj); }
+
+        static bool AssetRefused(Object obj)
+        {
+            if (!IsAlive(obj) || !obj.m_IsAsset) return false;
+            Debug.LogError("Destroying assets is not permitted to avoid data loss (" + obj.name + ")");
+            return true;
+        }
 
         /// <summary>Keeps the object's root across scene loads.</summary>
         public static void DontDestroyOnLoad(Object target)

@@ -88,7 +88,19 @@ namespace UnityEngine
             s_Prefabs.Remove(path);
         }
 
-        internal static void RegisterAsset(string path, Object asset) { s_Assets.Add(new KeyValuePair<string, Object>(Normalize(path), asset)); }
+        internal static void RegisterAsset(string path, Object asset) { s_Assets.Add(new KeyValuePair<string, Object>(Normalize(path), Asset(asset))); }
+
+        /// <summary>Headless, an asset holds no memory to free: it stays loaded and usable.</summary>
+        public static void UnloadAsset(Object assetToUnload) { }
+
+        /// <summary>Marks an asset, and a sprite's texture with it, as one that Destroy refuses.</summary>
+        static Object Asset(Object asset)
+        {
+            asset.m_IsAsset = true;
+            Sprite sprite = asset as Sprite;
+            if (sprite != null && sprite.texture != null) sprite.texture.m_IsAsset = true;
+            return asset;
+        }
 
         /// <summary>Built prefabs and cached files/placeholders are dropped; registrations stay.</summary>
         internal static void ResetState()
@@ -121,7 +133,7 @@ namespace UnityEngine
             {
                 string file = Path.Combine(root, path + ext);
                 if (!File.Exists(file)) continue;
-                TextAsset text = new TextAsset(File.ReadAllBytes(file));
+                TextAsset text = (TextAsset)Asset(new TextAsset(File.ReadAllBytes(file)));
                 text.name = FileName(path);
                 s_Cache[key] = text;
                 return text;
@@ -137,6 +149,7 @@ namespace UnityEngine
             Object o = PlaceholderFactory != null ? PlaceholderFactory(type, path) : null;
             if (o == null) o = (Object)Activator.CreateInstance(type);
             o.name = path;
+            Asset(o);
             s_Cache[key] = o;
             return o;
         }
