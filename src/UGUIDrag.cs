@@ -41,12 +41,11 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public event Action<UGUIDrag, PointerEventData> OnDragToolEndAction;
 
     /// <summary>
-    /// The three tween-over notifications run in this order when BackPosition arrives. The Once
+    /// The two tween-over notifications run in this order when BackPosition arrives. The Once
     /// list is cleared as it runs, so handlers added to it after BackPosition run for that tween
     /// only.
     /// </summary>
     public event Action<UGUIDrag> OnDragToolTweenOverAction;
-    public event Action<UGUIDrag> OnTweenOverAction;
     public event Action<UGUIDrag> OnTweenOverActionOnce;
 
     const float BackDuration = 0.3f;
@@ -249,10 +248,6 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         if (OnDragToolTweenOverAction != null)
         {
             OnDragToolTweenOverAction(this);
-        }
-        if (OnTweenOverAction != null)
-        {
-            OnTweenOverAction(this);
         }
         Action<UGUIDrag> once = OnTweenOverActionOnce;
         OnTweenOverActionOnce = null;
